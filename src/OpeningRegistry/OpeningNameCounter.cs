@@ -26,7 +26,7 @@ namespace OpeningRegistry
 			}
 			foreach (string key in countByName.Keys)
 			{
-				if (key == openingData.m_strOpeningName)
+				if (key == openingName)
 				{
 					return countByName[key];
 				}

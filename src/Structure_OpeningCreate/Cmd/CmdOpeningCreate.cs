@@ -104,6 +104,7 @@ namespace Structure_OpeningCreate.Cmd {
                 default(WelviVio.LIB.HideWarningAndErroringKit.HideKitEnum));
             cmdData.Application.Application.FailuresProcessing
                 += new EventHandler<FailuresProcessingEventArgs>(msgkit.OnFailuresProcessing);
+            cmdData.Application.Application.FailuresProcessing += OnFailuresProcessing;
             try {
                 if (cmdData.Application.ActiveUIDocument.Document.IsModified) {
                     HYMessageBox.Show("当前项目已发生修改还未保存，请保存项目后再开洞。");
@@ -159,6 +160,7 @@ namespace Structure_OpeningCreate.Cmd {
                 // an exception.
                 cmdData.Application.Application.FailuresProcessing
                     -= new EventHandler<FailuresProcessingEventArgs>(msgkit.OnFailuresProcessing);
+                cmdData.Application.Application.FailuresProcessing -= OnFailuresProcessing;
             }
             return Result.Succeeded;
         }

@@ -97,8 +97,7 @@ namespace RevitHost {
                 new LogicalOrFilter(new ElementIsElementTypeFilter(false), new ElementIsElementTypeFilter(true)));
             StringBuilder text = new StringBuilder();
             foreach (Element e in all.ToElements().OrderBy(x => x.Id.IntegerValue)) {
-                text.AppendFormat("{0,5}  {1}  {2,-20} {3}  {4}", e.Id, e.UniqueId, e.GetType().Name, e.Name, Where(e));
-                text.Append(Environment.NewLine);
+                text.AppendLine(string.Format("{0,5}  {1}  {2,-20} {3}  {4}", e.Id, e.UniqueId, e.GetType().Name, e.Name, Where(e)).TrimEnd());
             }
             return text.ToString();
         }
@@ -145,7 +144,6 @@ namespace RevitHost {
                 result = command.Execute(m_commandData, ref message, new ElementSet());
             } catch (Exception ex) {
                 message = ex.ToString();
-                Console.WriteLine(text + ": " + message);
                 MessageBox.Show(this, message, text);
             } finally {
                 m_commands.Enabled = m_views.Enabled = true;

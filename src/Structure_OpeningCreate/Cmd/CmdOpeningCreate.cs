@@ -470,6 +470,7 @@ namespace Structure_OpeningCreate.Cmd {
                 // Assimilate merges creation and enlargement into one undo step.
                 transGroupCreateOpening.Assimilate();
             }
+            progressBarForm.Dispose();
             ExceptionLog.CloseLogFile();
             return true;
         }

@@ -196,7 +196,7 @@ namespace Structure_OpeningCreate.Cmd
                             else
                             {
                                 //所选标注类型
-                                mainForm.GetDimSelected(ref eDimType1, ref eDimType2);
+                                mainForm.GetDimSelected(ref eDimType2, ref eDimType1);
 
                                 //标注简称
                                 string dimPrefix = mainForm.GetDimPrefix();
@@ -727,7 +727,7 @@ namespace Structure_OpeningCreate.Cmd
         {
             EDimItemType eDimType1 = EDimItemType.None;
             EDimItemType eDimType2 = EDimItemType.None;
-            mainForm.GetDimSelected(ref eDimType1, ref eDimType2);
+            mainForm.GetDimSelected(ref eDimType2, ref eDimType1);
 
             // Both dimension types must be chosen in the form, or no tag is made.
             if (eDimType1 == EDimItemType.None || eDimType2 == EDimItemType.None)

@@ -46,6 +46,9 @@ namespace OpeningCreate.Tests
         public static ExternalCommandData Data(Document doc) =>
             new ExternalCommandData(new UIApplication(new RevitApplication(), new UIDocument(doc)));
 
+        /// <summary>Queues an action on the UI thread: it runs at the next message pump.</summary>
+        public static void Post(Action action) => Main.BeginInvoke(action);
+
         /// <summary>Runs a command's Execute as the host does, while the script answers it.</summary>
         public static Result Execute(IExternalCommand command, ExternalCommandData data, Script script, int seconds = 60)
         {

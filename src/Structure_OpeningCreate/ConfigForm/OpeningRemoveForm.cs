@@ -88,9 +88,10 @@ namespace Structure_OpeningCreate.ConfigForm
             foreach (OpeningData data in checkedDatas)
             {
                 data.m_doc = m_doc;
+                // OpeningData.Equals compares with an element, so the group is removed by reference
                 if (data.RemoveOpenings(m_hWndRevit))
                 {
-                    m_datas.Remove(data);
+                    m_datas.RemoveAll(d => ReferenceEquals(d, data));
                 }
             }
             FillGrid();

@@ -1,7 +1,11 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.UI;
 using Structure_OpeningCommon.OpeningEX;
 using Structure_OpeningCommon.Public;
@@ -70,6 +74,143 @@ namespace OpeningCreate.Tests
                 .On<OpeningCreateReportForm>(f => Script.Click(f, "btnCancel"));
             Assert.Equal(Result.Cancelled, Host.Execute(new CmdOpeningCreate(), Host.Data(doc), again));
             Assert.Equal(2, Openings(doc).Length);
+        }
+
+        /// <summary>The report's rows: (specialty number, tick, read-only) of both tabs, read while the report is open.</summary>
+        private static Script Report(Script script, Action<OpeningCreateReportForm> read) =>
+            script.On<OpeningCreateReportForm>(f =>
+            {
+                read(f);
+                Script.Click(f, "btnCancel");
+            });
+
+        private static List<(string size, bool tick, bool locked)> Rows(Form report, string grid) =>
+            Script.Control<DataGridView>(report, grid).Rows.Cast<DataGridViewRow>()
+                .Select(r => ((string)r.Cells[9].Value, (bool)r.Cells[0].Value, r.Cells[0].ReadOnly)).ToList();
+
+        [Fact]
+        public void ReportSortsByHostWorksetAndHostTypeAndLocksNarrowSlabOpenings()
+        {
+            Document doc = Models.Sample();
+            IList<WorksetId> worksets = doc.MakeWorkshared("结构", "建筑");
+            WorksetTable table = doc.GetWorksetTable();
+            table.SetActiveWorksetId(worksets[1]);
+            Wall other;
+            using (Transaction tran = new Transaction(doc, "墙"))
+            {
+                tran.Start();
+                other = Wall.Create(doc, Line.CreateBound(new XYZ(5, 5, 0), new XYZ(15, 5, 0)), Models.Walls(doc)[0].LevelId, false);
+                tran.Commit();
+            }
+            table.SetActiveWorksetId(worksets[0]);
+            doc.Save();
+            string floor = Models.Floor(doc).UniqueId;
+            string path = Models.List("WHOLE_PROJECT",
+                Models.Opening("Wall", Models.Walls(doc)[0].UniqueId, 3000, 0, 1500, "400X300"),
+                Models.Opening("Wall", other.UniqueId, 2000, 1524, 1500, "500X300"),
+                Models.Opening("Wall", "missing", 4000, 0, 1500, "600X300"),
+                Models.Opening("StructPanel", floor, 3000, 3000, 2925, "400X300"),
+                Models.Opening("StructPanel", floor, 6000, 3000, 2925, "200X250"),
+                Models.Opening("StructPanel", "missing", 7000, 3000, 2925, "700X300"));
+            List<(string, bool, bool)> slab = null, slabAt200 = null, walls = null;
+            Script script = Report(ChooseList(path).On<OpeningSelectForm>(f => Script.Click(f, "btnOK")), f =>
+            {
+                slab = Rows(f, "dgOpeningData");
+                walls = Rows(f, "dgNoOpeningData");
+                TextBox threshold = Script.Control<TextBox>(f, "tbMergContext");
+                threshold.Text = "200";
+                typeof(Control).GetMethod("OnLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(threshold, new object[] { EventArgs.Empty });
+                slabAt200 = Rows(f, "dgOpeningData");
+            });
+
+            Assert.Equal(Result.Cancelled, Host.Execute(new CmdOpeningCreate(), Host.Data(doc), script));
+
+            // hosts found on the active workset can be ticked; others are shown locked
+            Assert.Equal(new[] { ("400X300", true, false), ("500X300", false, true), ("600X300", false, true) }, walls);
+            // slab openings: the width threshold (300 mm) decides, a missing host stays locked
+            Assert.Equal(new[] { ("400X300", true, false), ("200X250", false, true), ("700X300", false, true) }, slab);
+            Assert.Equal(new[] { ("400X300", true, false), ("200X250", true, false), ("700X300", false, true) }, slabAt200);
+            // the previews were rolled back
+            Assert.Empty(new FilteredElementCollector(doc).OfClass(typeof(Group)));
+        }
+
+        [Fact]
+        public void BoxAndLevelModesKeepTheOpeningsInsideTheBoxAndTheLevelBand()
+        {
+            Document doc = Models.Sample();
+            string wall = Models.Walls(doc)[0].UniqueId;
+            string path = Models.List("LEVEL",
+                Models.Opening("Wall", wall, 3000, 0, 1500, "400X300"),
+                Models.Opening("Wall", wall, 9000, 0, 1500, "500X300"),
+                Models.Opening("Wall", wall, 4000, 0, 3500, "600X300"));
+            List<string> Listed(bool box, params double[] rectangle)
+            {
+                List<string> sizes = null;
+                Script script = ChooseList(path).On<OpeningSelectForm>(f =>
+                {
+                    Assert.True(f.IsSelectLevel);
+                    Script.Control<RadioButton>(f, box ? "rbSelectBox" : "rbSelectLevel").Checked = true;
+                    Script.Click(f, "btnOK");
+                });
+                if (box)
+                {
+                    // dragged from right to left: the corners come reversed
+                    script.Rectangle(rectangle[0], rectangle[1], rectangle[2], rectangle[3]);
+                }
+                Report(script, f => sizes = Rows(f, "dgNoOpeningData").Select(r => r.size).ToList());
+                Assert.Equal(Result.Cancelled, Host.Execute(new CmdOpeningCreate(), Host.Data(doc), script));
+                return sizes;
+            }
+
+            Assert.Equal(new[] { "400X300" }, Listed(true, 20, 15, -5, -5));
+            Assert.Equal(new[] { "400X300", "500X300" }, Listed(false));
+        }
+
+        [Fact]
+        public void StopsWithItsMessagesOnAnUnsavedModelANonEditableWorksetAndCancel()
+        {
+            Document doc = Models.Sample();
+            string path = Models.List("WHOLE_PROJECT", Models.Opening("Wall", Models.Walls(doc)[0].UniqueId, 3000, 0, 1500, "400X300"));
+            Assert.Equal(Result.Cancelled, Host.Execute(new CmdOpeningCreate(), Host.Data(doc),
+                new Script().On<SelecteXmlPathForm>(f => Script.Click(f, "btnCancel"))));
+
+            IList<WorksetId> worksets = doc.MakeWorkshared("结构");
+            doc.GetWorksetTable().SetEditable(worksets[0], false);
+            doc.Save();
+            List<string> rows = null;
+            Script script = Report(ChooseList(path).On<OpeningSelectForm>(f => Script.Click(f, "btnOK"))
+                .Message("当前工作集为非编辑状态，请设置为编辑状态"), f => rows = Rows(f, "dgNoOpeningData").Select(r => r.size).ToList());
+            Assert.Equal(Result.Cancelled, Host.Execute(new CmdOpeningCreate(), Host.Data(doc), script));
+            Assert.Empty(rows);
+
+            using (Transaction tran = new Transaction(doc, "改"))
+            {
+                tran.Start();
+                Models.Walls(doc)[0].Name = "改";
+                tran.Commit();
+            }
+            Assert.Equal(Result.Cancelled, Host.Execute(new CmdOpeningCreate(), Host.Data(doc),
+                new Script().Message("当前项目已发生修改还未保存，请保存项目后再开洞。")));
+        }
+
+        [Theory]
+        [InlineData("开洞操作失效", TransactionStatus.RolledBack)]
+        [InlineData("删除重复洞口", TransactionStatus.RolledBack)]
+        [InlineData("创建洞口", TransactionStatus.Committed)]
+        public void FailureHandlerRollsBackItsTwoTransactionsAndLetsOthersContinue(string name, TransactionStatus status)
+        {
+            Document doc = Models.Sample();
+            Autodesk.Revit.ApplicationServices.Application app = Host.Data(doc).Application.Application;
+            app.FailuresProcessing += new CmdOpeningCreate().OnFailuresProcessing;
+            Wall wall = Models.Walls(doc)[0];
+            Transaction tran = new Transaction(doc, name);
+            tran.Start();
+            wall.Name = "改";
+            doc.PostFailure(new FailureMessage(new FailureDefinitionId(Guid.NewGuid()), FailureSeverity.Warning));
+            doc.PostFailure(new FailureMessage(new FailureDefinitionId(Guid.NewGuid()), FailureSeverity.Error));
+
+            Assert.Equal(status, tran.Commit());
+            Assert.Equal(status == TransactionStatus.Committed ? "改" : "常规 - 200mm", wall.Name);
         }
     }
 }

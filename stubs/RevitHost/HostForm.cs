@@ -57,7 +57,7 @@ namespace RevitHost {
             pickRow.Controls.Add(new Label { AutoSize = true, Text = "拾取 (英尺, x1,y1,x2,y2 或 x,y):", Margin = new Padding(12, 8, 0, 0) });
             pickRow.Controls.Add(m_pickText);
             AddButton(pickRow, "输入", SendPick);
-            AddButton(pickRow, "Esc", PickInput.Escape);
+            AddButton(pickRow, "Esc", Escape);
             m_prompt.Margin = new Padding(12, 8, 0, 0);
             pickRow.Controls.Add(m_prompt);
 
@@ -80,7 +80,7 @@ namespace RevitHost {
             };
             KeyDown += (s, e) => {
                 if (e.KeyCode == Keys.Escape) {
-                    PickInput.Escape();
+                    Escape();
                 }
             };
             ActiveControl = m_pickText;
@@ -171,6 +171,13 @@ namespace RevitHost {
                 PickInput.Point(new XYZ(values[0], values[1], 0));
             }
             m_pickText.Clear();
+        }
+
+        // Esc ends a waiting pick; with none waiting it does nothing, as in Revit.
+        private static void Escape() {
+            if (PickInput.Prompt != null) {
+                PickInput.Escape();
+            }
         }
 
         private void OnPromptChanged(object sender, EventArgs e) {

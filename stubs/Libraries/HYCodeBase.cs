@@ -38,32 +38,12 @@ namespace HYCodeBase.Math
 
         public static bool IsEqual(double a, double b)
         {
-            return IsEqual(a, b, DefaultEps);
-        }
-
-        public static bool IsEqual(double a, double b, double eps)
-        {
-            return System.Math.Abs(a - b) <= eps;
+            return System.Math.Abs(a - b) <= DefaultEps;
         }
 
         public static bool LessThan(double a, double b)
         {
-            return LessThan(a, b, DefaultEps);
-        }
-
-        public static bool LessThan(double a, double b, double eps)
-        {
-            return a < b - eps;
-        }
-
-        public static bool GreaterThan(double a, double b)
-        {
-            return GreaterThan(a, b, DefaultEps);
-        }
-
-        public static bool GreaterThan(double a, double b, double eps)
-        {
-            return a > b + eps;
+            return a < b - DefaultEps;
         }
     }
 

@@ -143,11 +143,6 @@ namespace WelviVio.Controls
         {
             return MessageBox.Show(text);
         }
-
-        public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
-        {
-            return MessageBox.Show(text, caption, buttons, icon);
-        }
     }
 }
 

@@ -12,17 +12,14 @@ namespace Autodesk.Revit.DB {
 
     public class ElementCategoryFilter : ElementFilter {
         private readonly BuiltInCategory m_category;
-        private readonly bool m_inverted;
-        public ElementCategoryFilter(BuiltInCategory category) : this(category, false) { }
-        public ElementCategoryFilter(BuiltInCategory category, bool inverted) { m_category = category; m_inverted = inverted; }
-        internal override bool Passes(Element e) => (e.Category?.Id.IntegerValue == (int)m_category) != m_inverted;
+        public ElementCategoryFilter(BuiltInCategory category) { m_category = category; }
+        internal override bool Passes(Element e) => e.Category?.Id.IntegerValue == (int)m_category;
     }
 
     /// <summary>Matches the type or a subclass.</summary>
     public class ElementClassFilter : ElementFilter {
         private readonly Type m_type;
         private readonly bool m_inverted;
-        public ElementClassFilter(Type type) : this(type, false) { }
         public ElementClassFilter(Type type, bool inverted) { m_type = type; m_inverted = inverted; }
         internal override bool Passes(Element e) => m_type.IsInstanceOfType(e) != m_inverted;
     }
@@ -55,19 +52,16 @@ namespace Autodesk.Revit.DB {
         }
 
         public FilteredElementCollector OfCategory(BuiltInCategory category) => WherePasses(new ElementCategoryFilter(category));
-        public FilteredElementCollector OfClass(Type type) => WherePasses(new ElementClassFilter(type));
+        public FilteredElementCollector OfClass(Type type) => WherePasses(new ElementClassFilter(type, false));
         public FilteredElementCollector WhereElementIsNotElementType() => WherePasses(new ElementIsElementTypeFilter(true));
-        public FilteredElementCollector WhereElementIsElementType() => WherePasses(new ElementIsElementTypeFilter(false));
         public FilteredElementCollector WherePasses(ElementFilter filter) {
             m_filters.Add(filter);
             return this;
         }
 
         public IList<Element> ToElements() => this.ToList();
-        public ICollection<ElementId> ToElementIds() => this.Select(e => e.Id).ToList();
         public Element FirstElement() => this.FirstOrDefault();
         public ElementId FirstElementId() => FirstElement()?.Id ?? ElementId.InvalidElementId;
-        public int GetElementCount() => this.Count();
 
         public IEnumerator<Element> GetEnumerator() =>
             m_doc.Elements.Where(e => (m_view == null || InView(e)) && m_filters.All(f => f.Passes(e))).GetEnumerator();

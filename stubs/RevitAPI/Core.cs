@@ -1,7 +1,6 @@
 // Stand-in for Revit's API (RevitAPI.dll): not the real library. Attributes, exceptions, the application, ids,
 // references, categories, parameters, view settings and worksets.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -14,31 +13,26 @@ namespace Autodesk.Revit.Attributes {
 
     [AttributeUsage(AttributeTargets.Class)]
     public class RegenerationAttribute : Attribute {
-        public RegenerationAttribute(RegenerationOption option) { Option = option; }
-        public RegenerationOption Option { get; }
+        public RegenerationAttribute(RegenerationOption option) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class TransactionAttribute : Attribute {
-        public TransactionAttribute(TransactionMode mode) { Mode = mode; }
-        public TransactionMode Mode { get; }
+        public TransactionAttribute(TransactionMode mode) { }
     }
 }
 
 namespace Autodesk.Revit.Exceptions {
     public class OperationCanceledException : Exception {
-        public OperationCanceledException() : base("The user aborted the pick operation.") { }
-        public OperationCanceledException(string message) : base(message) { }
+        internal OperationCanceledException() : base("The user aborted the pick operation.") { }
     }
 
     public class ArgumentException : Exception {
-        public ArgumentException() { }
-        public ArgumentException(string message) : base(message) { }
+        internal ArgumentException(string message) : base(message) { }
     }
 
     public class InvalidOperationException : Exception {
-        public InvalidOperationException() { }
-        public InvalidOperationException(string message) : base(message) { }
+        internal InvalidOperationException(string message) : base(message) { }
     }
 }
 
@@ -56,8 +50,8 @@ namespace Autodesk.Revit.DB.Structure {
 }
 
 namespace Autodesk.Revit.DB {
-    public class ElementId : IComparable<ElementId> {
-        public ElementId(int id) { IntegerValue = id; }
+    public class ElementId {
+        internal ElementId(int id) { IntegerValue = id; }
         public int IntegerValue { get; }
         public static ElementId InvalidElementId => new ElementId(-1);
         public override bool Equals(object obj) => obj is ElementId o && o.IntegerValue == IntegerValue;
@@ -65,24 +59,19 @@ namespace Autodesk.Revit.DB {
         public static bool operator ==(ElementId a, ElementId b) => a is null ? b is null : a.Equals(b);
         public static bool operator !=(ElementId a, ElementId b) => !(a == b);
         public override string ToString() => IntegerValue.ToString(CultureInfo.InvariantCulture);
-        public int CompareTo(ElementId other) => other is null ? 1 : IntegerValue.CompareTo(other.IntegerValue);
     }
 
     public class Reference {
         public Reference(Element element) { ElementId = element.Id; }
-        public ElementId ElementId { get; }
-        public ElementId LinkedElementId => ElementId.InvalidElementId;
+        internal ElementId ElementId { get; }
     }
 
-    public class ReferenceArray : IEnumerable {
+    public class ReferenceArray {
         internal readonly List<Reference> m_items = new List<Reference>();
         public ReferenceArray() { }
         public void Append(Reference reference) => m_items.Add(reference);
         public int Size => m_items.Count;
         public bool IsEmpty => m_items.Count == 0;
-        public Reference get_Item(int index) => m_items[index];
-        public void Clear() => m_items.Clear();
-        public IEnumerator GetEnumerator() => m_items.GetEnumerator();
     }
 
     public enum GraphicsStyleType { Projection, Cut }
@@ -111,27 +100,24 @@ namespace Autodesk.Revit.DB {
         internal Document m_doc;
         internal ElementId m_id;
         internal string m_name;
-        internal Category m_parent;
         internal BuiltInCategory m_bic = BuiltInCategory.INVALID;
         internal List<Category> m_subs = new List<Category>();
         internal Color m_lineColor = new Color(0, 0, 0);
         internal int m_projectionWeight = 1, m_cutWeight = 1;
         internal ElementId m_projectionStyle = ElementId.InvalidElementId, m_cutStyle = ElementId.InvalidElementId;
 
-        internal Category(Document doc, ElementId id, string name, Category parent, BuiltInCategory bic) {
-            m_doc = doc; m_id = id; m_name = name; m_parent = parent; m_bic = bic;
+        internal Category(Document doc, ElementId id, string name, BuiltInCategory bic) {
+            m_doc = doc; m_id = id; m_name = name; m_bic = bic;
         }
 
         public ElementId Id => m_id;
-        public string Name => m_name;
-        public Category Parent => m_parent;
-        public BuiltInCategory BuiltInCategory => m_bic;
+        internal string Name => m_name;
+        internal BuiltInCategory BuiltInCategory => m_bic;
         public CategoryNameMap SubCategories => new CategoryNameMap(m_subs);
         public Color LineColor {
             get => m_lineColor;
             set { m_doc.CheckModifiable(); m_lineColor = value; }
         }
-        public int? GetLineWeight(GraphicsStyleType type) => type == GraphicsStyleType.Projection ? m_projectionWeight : m_cutWeight;
         public void SetLineWeight(int lineWeight, GraphicsStyleType type) {
             m_doc.CheckModifiable();
             if (lineWeight < 1 || lineWeight > 16) throw new RevitArgumentException("The line weight must be from 1 to 16.");
@@ -139,20 +125,16 @@ namespace Autodesk.Revit.DB {
         }
         public GraphicsStyle GetGraphicsStyle(GraphicsStyleType type) =>
             m_doc.GetElement(type == GraphicsStyleType.Projection ? m_projectionStyle : m_cutStyle) as GraphicsStyle;
-        public static Category GetCategory(Document doc, BuiltInCategory categoryId) => doc.Settings.Categories.get_Item(categoryId);
     }
 
-    public class CategoryNameMap : IEnumerable<Category> {
+    public class CategoryNameMap {
         private readonly List<Category> m_items;
         internal CategoryNameMap(List<Category> items) { m_items = items.ToList(); }
         public bool Contains(string name) => m_items.Any(c => c.Name == name);
         public Category get_Item(string name) => m_items.FirstOrDefault(c => c.Name == name);
-        public int Size => m_items.Count;
-        public IEnumerator<Category> GetEnumerator() => m_items.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class Categories : IEnumerable<Category> {
+    public class Categories {
         private readonly Document m_doc;
         internal readonly List<Category> m_top = new List<Category>();
 
@@ -166,29 +148,25 @@ namespace Autodesk.Revit.DB {
                 (BuiltInCategory.OST_TextNotes, "文字注释"), (BuiltInCategory.OST_GenericModelTags, "常规模型标记"),
                 (BuiltInCategory.OST_FloorOpening, "楼板洞口"), (BuiltInCategory.OST_SWallRectOpening, "矩形直墙洞口"),
                 (BuiltInCategory.OST_Views, "视图"), (BuiltInCategory.OST_RvtLinks, "RVT 链接"), (BuiltInCategory.OST_IOSModelGroups, "模型组") }) {
-                m_top.Add(new Category(doc, new ElementId((int)bic), name, null, bic));
+                m_top.Add(new Category(doc, new ElementId((int)bic), name, bic));
             }
         }
 
         public Category get_Item(BuiltInCategory categoryId) => m_top.FirstOrDefault(c => c.BuiltInCategory == categoryId);
-        public Category get_Item(string name) => m_top.FirstOrDefault(c => c.Name == name);
 
         /// <summary>A subcategory of parent with its projection and cut GraphicsStyle elements.</summary>
         public Category NewSubcategory(Category parentCategory, string name) {
             m_doc.CheckModifiable();
             if (parentCategory == null || !m_top.Contains(parentCategory)) throw new RevitArgumentException("The parent is not a top-level category of this document.");
             if (string.IsNullOrEmpty(name) || parentCategory.m_subs.Any(c => c.Name == name)) throw new RevitArgumentException("The subcategory name is empty or already used.");
-            Category sub = new Category(m_doc, new ElementId(m_doc.m_nextId++), name, parentCategory, BuiltInCategory.INVALID) {
+            Category sub = new Category(m_doc, new ElementId(m_doc.m_nextId++), name, BuiltInCategory.INVALID) {
                 m_lineColor = parentCategory.m_lineColor, m_projectionWeight = parentCategory.m_projectionWeight, m_cutWeight = parentCategory.m_cutWeight
             };
             parentCategory.m_subs.Add(sub);
-            sub.m_projectionStyle = m_doc.Add(new GraphicsStyle(sub, GraphicsStyleType.Projection)).Id;
-            sub.m_cutStyle = m_doc.Add(new GraphicsStyle(sub, GraphicsStyleType.Cut)).Id;
+            sub.m_projectionStyle = m_doc.Add(new GraphicsStyle(sub)).Id;
+            sub.m_cutStyle = m_doc.Add(new GraphicsStyle(sub)).Id;
             return sub;
         }
-
-        public IEnumerator<Category> GetEnumerator() => m_top.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class Settings {
@@ -196,46 +174,24 @@ namespace Autodesk.Revit.DB {
         public Categories Categories { get; }
     }
 
-    public enum StorageType { None, Integer, Double, String, ElementId }
-
-    public class Definition {
-        internal Definition(string name) { Name = name; }
-        public string Name { get; }
-    }
+    internal enum StorageType { Double, String }
 
     public class Parameter {
         internal Element m_owner;
-        internal Definition m_definition;
+        internal string m_name;
         internal StorageType m_type;
         internal object m_value;
 
         internal Parameter(Element owner, string name, StorageType type, object value) {
-            m_owner = owner; m_definition = new Definition(name); m_type = type; m_value = value;
+            m_owner = owner; m_name = name; m_type = type; m_value = value;
         }
 
-        public Definition Definition => m_definition;
-        public StorageType StorageType => m_type;
         public bool IsReadOnly => false;
-        public bool HasValue => m_value != null;
         public double AsDouble() => m_value is double d ? d : 0;
-        public int AsInteger() => m_value is int i ? i : 0;
         public string AsString() => m_type == StorageType.String ? (string)m_value : null;
-        public ElementId AsElementId() => m_value as ElementId ?? ElementId.InvalidElementId;
-
-        public string AsValueString() {
-            switch (m_type) {
-                case StorageType.Double: return (AsDouble() * 304.8).ToString("0.##", CultureInfo.InvariantCulture);
-                case StorageType.Integer: return AsInteger().ToString(CultureInfo.InvariantCulture);
-                case StorageType.String: return AsString();
-                case StorageType.ElementId: return m_owner.Document.GetElement(AsElementId())?.Name ?? "";
-                default: return null;
-            }
-        }
 
         public bool Set(double value) => SetValue(StorageType.Double, value);
-        public bool Set(int value) => SetValue(StorageType.Integer, value);
         public bool Set(string value) => SetValue(StorageType.String, value);
-        public bool Set(ElementId value) => SetValue(StorageType.ElementId, value);
 
         private bool SetValue(StorageType type, object value) {
             m_owner.Document.CheckModifiable();
@@ -245,35 +201,17 @@ namespace Autodesk.Revit.DB {
         }
     }
 
-    /// <summary>The parameters of an element.</summary>
-    public class ParameterSet : IEnumerable<Parameter> {
-        private readonly List<Parameter> m_items;
-        internal ParameterSet(List<Parameter> items) { m_items = items.ToList(); }
-        public int Size => m_items.Count;
-        public bool IsEmpty => m_items.Count == 0;
-        public IEnumerator<Parameter> GetEnumerator() => m_items.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-    }
-
     public enum PlanViewPlane { TopClipPlane, CutPlane, BottomClipPlane, ViewDepthPlane }
 
     public class PlanViewRange {
         private readonly double[] m_offsets = { 2300 / 304.8, 1200 / 304.8, 0, 0 };
-        private readonly ElementId m_levelId;
-        internal PlanViewRange(ElementId levelId) { m_levelId = levelId; }
+        internal PlanViewRange() { }
         public double GetOffset(PlanViewPlane plane) => m_offsets[(int)plane];
-        public void SetOffset(PlanViewPlane plane, double offset) => m_offsets[(int)plane] = offset;
-        public ElementId GetLevelId(PlanViewPlane plane) => m_levelId;
-        internal PlanViewRange Copy() {
-            PlanViewRange r = new PlanViewRange(m_levelId);
-            m_offsets.CopyTo(r.m_offsets, 0);
-            return r;
-        }
     }
 
     public class OverrideGraphicSettings {
         public OverrideGraphicSettings() { }
-        public ElementId ProjectionLinePatternId { get; private set; } = ElementId.InvalidElementId;
+        internal ElementId ProjectionLinePatternId { get; private set; } = ElementId.InvalidElementId;
         public OverrideGraphicSettings SetProjectionLinePatternId(ElementId linePatternId) {
             ProjectionLinePatternId = linePatternId;
             return this;
@@ -281,15 +219,14 @@ namespace Autodesk.Revit.DB {
         internal OverrideGraphicSettings Copy() => new OverrideGraphicSettings { ProjectionLinePatternId = ProjectionLinePatternId };
     }
 
-    public enum ViewType { FloorPlan, CeilingPlan, ThreeD, Section, Elevation, DrawingSheet, Legend, Schedule, Detail, EngineeringPlan }
     public enum TagMode { TM_ADDBY_CATEGORY, TM_ADDBY_MULTICATEGORY, TM_ADDBY_MATERIAL }
     public enum TagOrientation { Horizontal, Vertical, AnyModelDirection }
     public enum ElementTypeGroup { TextNoteType, FilledRegionType, LinearDimensionType }
 
     public class WorksetId {
-        public WorksetId(int id) { IntegerValue = id; }
-        public int IntegerValue { get; }
-        public static WorksetId InvalidWorksetId => new WorksetId(-1);
+        internal WorksetId(int id) { IntegerValue = id; }
+        internal int IntegerValue { get; }
+        internal static WorksetId InvalidWorksetId => new WorksetId(-1);
         public override bool Equals(object obj) => obj is WorksetId o && o.IntegerValue == IntegerValue;
         public override int GetHashCode() => IntegerValue;
         public static bool operator ==(WorksetId a, WorksetId b) => a is null ? b is null : a.Equals(b);
@@ -297,14 +234,10 @@ namespace Autodesk.Revit.DB {
         public override string ToString() => IntegerValue.ToString(CultureInfo.InvariantCulture);
     }
 
-    public enum WorksetKind { OtherWorkset, UserWorkset, FamilyWorkset, StandardWorkset, ViewWorkset }
-
     public class Workset {
-        internal Workset(WorksetId id, string name) { Id = id; Name = name; }
-        public WorksetId Id { get; }
-        public string Name { get; }
+        internal Workset(WorksetId id) { Id = id; }
+        internal WorksetId Id { get; }
         public bool IsEditable { get; internal set; } = true;
-        public WorksetKind Kind => WorksetKind.UserWorkset;
     }
 
     public class WorksetTable {

@@ -14,14 +14,13 @@ namespace Autodesk.Revit.DB {
     public class Document {
         internal SortedDictionary<int, Element> m_elements = new SortedDictionary<int, Element>();
         internal int m_nextId = 1;
-        internal bool m_modified, m_isLinked;
+        internal bool m_modified;
         internal Application m_application = new Application();
         internal Transaction m_transaction;
         internal readonly List<TransactionGroup> m_groups = new List<TransactionGroup>();
         internal readonly WorksetTable m_worksets = new WorksetTable();
         private readonly string m_guid;
         private ElementId m_activeViewId = ElementId.InvalidElementId;
-        private string m_pathName = "";
 
         /// <summary>An empty document with the built-in categories. Its UniqueIds derive from the title.</summary>
         public Document(string title) {
@@ -34,13 +33,9 @@ namespace Autodesk.Revit.DB {
         }
 
         public string Title { get; }
-        public string PathName => m_pathName;
         public bool IsModified => m_modified;
-        public bool IsWorkshared => m_worksets.m_worksets.Count > 0;
-        public bool IsLinked => m_isLinked;
         public bool IsModifiable => m_transaction != null;
         public View ActiveView => GetElement(m_activeViewId) as View;
-        public Application Application => m_application;
         public Settings Settings { get; }
         public Creation.Document Create { get; }
 
@@ -84,22 +79,19 @@ namespace Autodesk.Revit.DB {
         /// <summary>Stand-in only: makes the document workshared with these user worksets, the first one active.
         /// The elements already in it go to the first workset.</summary>
         public IList<WorksetId> MakeWorkshared(params string[] worksetNames) {
-            if (IsWorkshared) throw new RevitInvalidOperationException("The document is already workshared.");
+            if (m_worksets.m_worksets.Count > 0) throw new RevitInvalidOperationException("The document is already workshared.");
             if (worksetNames == null || worksetNames.Length == 0) throw new RevitArgumentException("At least one workset is needed.");
-            for (int i = 0; i < worksetNames.Length; i++) m_worksets.m_worksets.Add(new Workset(new WorksetId(i + 1), worksetNames[i]));
+            for (int i = 0; i < worksetNames.Length; i++) m_worksets.m_worksets.Add(new Workset(new WorksetId(i + 1)));
             m_worksets.m_active = m_worksets.m_worksets[0].Id;
             foreach (Element e in Elements) e.m_worksetId = m_worksets.m_active;
             return m_worksets.m_worksets.Select(w => w.Id).ToList();
         }
 
-        /// <summary>Clears IsModified; the document gets a path name. Nothing is written.</summary>
+        /// <summary>Clears IsModified. Nothing is written.</summary>
         public void Save() {
             if (m_transaction != null || m_groups.Count > 0) throw new RevitInvalidOperationException("The document cannot be saved while a transaction is open.");
-            if (m_pathName == "") m_pathName = Title + ".rvt";
             m_modified = false;
         }
-
-        public void Regenerate() { }
 
         public ElementId GetDefaultElementTypeId(ElementTypeGroup defaultTypeId) {
             Type type = defaultTypeId == ElementTypeGroup.TextNoteType ? typeof(TextNoteType)
@@ -178,14 +170,14 @@ namespace Autodesk.Revit.Creation {
             if (!symbol.IsActive) throw new RevitArgumentException("The symbol is not active.");
             if (host != null && host.Document != m_doc) throw new RevitArgumentException("The host is not in this document.");
             FamilyInstance fi = new FamilyInstance(symbol, symbol.Name) {
-                m_point = location, m_structuralType = structuralType, m_typeId = symbol.Id,
+                m_point = location, m_typeId = symbol.Id,
                 m_hostId = host?.Id ?? ElementId.InvalidElementId, m_levelId = level?.Id ?? host?.LevelId ?? ElementId.InvalidElementId
             };
             if (host is Wall wall) {
                 XYZ d = wall.m_curve.GetEndPoint(1) - wall.m_curve.GetEndPoint(0);
                 fi.m_rotation = Math.Atan2(d.Y, d.X);
             }
-            foreach (Parameter p in symbol.m_params) fi.AddParameter(p.Definition.Name, p.StorageType, p.m_value);
+            foreach (Parameter p in symbol.m_params) fi.AddParameter(p.m_name, p.m_type, p.m_value);
             foreach (string builtIn in new[] { "注释", "标记" }) {
                 if (fi.LookupParameter(builtIn) == null) fi.AddParameter(builtIn, StorageType.String, "");
             }

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB.ExtensibleStorage;
-using Autodesk.Revit.DB.Structure;
 using RevitArgumentException = Autodesk.Revit.Exceptions.ArgumentException;
 
 namespace Autodesk.Revit.DB {
@@ -36,17 +35,14 @@ namespace Autodesk.Revit.DB {
         public WorksetId WorksetId => m_worksetId;
         public ElementId LevelId => m_levelId;
         public ElementId OwnerViewId => m_ownerViewId;
-        public bool ViewSpecific => m_ownerViewId != ElementId.InvalidElementId;
+        internal bool ViewSpecific => m_ownerViewId != ElementId.InvalidElementId;
         public bool IsValidObject => m_doc.Contains(this);
         public virtual Location Location => null;
-        public ElementId GetTypeId() => m_typeId;
 
         /// <summary>The box of the element's own geometry (a copy), or null when it has none. The view is not used.</summary>
         public BoundingBoxXYZ get_BoundingBox(View view) => Box()?.Copy();
 
-        public Parameter LookupParameter(string name) => m_params.FirstOrDefault(p => p.Definition.Name == name);
-        public IList<Parameter> GetParameters(string name) => m_params.Where(p => p.Definition.Name == name).ToList();
-        public ParameterSet Parameters => new ParameterSet(m_params);
+        public Parameter LookupParameter(string name) => m_params.FirstOrDefault(p => p.m_name == name);
 
         public Entity GetEntity(Schema schema) =>
             schema != null && m_entities.TryGetValue(schema.GUID, out Entity e) ? e.Copy() : new Entity();
@@ -55,11 +51,6 @@ namespace Autodesk.Revit.DB {
             if (entity == null || !entity.IsValid()) throw new RevitArgumentException("The entity is not valid.");
             m_entities[entity.Schema.GUID] = entity.Copy();
         }
-        public bool DeleteEntity(Schema schema) {
-            m_doc.CheckModifiable();
-            return m_entities.Remove(schema.GUID);
-        }
-        public IList<Guid> GetEntitySchemaGuids() => m_entities.Keys.ToList();
 
         internal virtual BoundingBoxXYZ Box() => null;
         /// <summary>The elements this one depends on: it is deleted with any of them.</summary>
@@ -81,7 +72,7 @@ namespace Autodesk.Revit.DB {
         }
         internal double Double(string name, double fallback) {
             Parameter p = LookupParameter(name);
-            return p != null && p.StorageType == StorageType.Double ? p.AsDouble() : fallback;
+            return p != null && p.m_type == StorageType.Double ? p.AsDouble() : fallback;
         }
         internal static BoundingBoxXYZ LoopsBox(IEnumerable<CurveLoop> loops) =>
             BoundingBoxXYZ.Around(loops.SelectMany(l => l).SelectMany(c => new[] { c.GetEndPoint(0), c.GetEndPoint(1) }));
@@ -108,8 +99,7 @@ namespace Autodesk.Revit.DB {
         internal bool m_active;
         internal FamilySymbol(Family family, string name) : base(family.Document, family.m_familyCategory, name) { m_familyId = family.Id; }
 
-        public Family Family => m_doc.GetElement(m_familyId) as Family;
-        public string FamilyName => Family?.Name ?? "";
+        public string FamilyName => (m_doc.GetElement(m_familyId) as Family)?.Name ?? "";
         public bool IsActive => m_active;
         public void Activate() { m_doc.CheckModifiable(); m_active = true; }
 
@@ -140,14 +130,13 @@ namespace Autodesk.Revit.DB {
             get => m_owner.m_point;
             set { m_owner.Document.CheckModifiable(); m_owner.m_point = value; }
         }
-        public double Rotation => m_owner.m_rotation;
     }
 
     public class LocationCurve : Location {
         private readonly Element m_owner;
         internal LocationCurve(Element owner) { m_owner = owner; }
         public Curve Curve {
-            get => (m_owner is Wall w ? w.m_curve : ((CurveElement)m_owner).m_curve).Owned(m_owner);
+            get => (m_owner is Wall w ? w.m_curve : ((CurveElement)m_owner).m_curve).Clone();
             set {
                 m_owner.Document.CheckModifiable();
                 if (m_owner is Wall w) w.m_curve = value.Clone(); else ((CurveElement)m_owner).m_curve = value.Clone();
@@ -159,20 +148,16 @@ namespace Autodesk.Revit.DB {
         internal XYZ m_point;
         internal double m_rotation;
         internal ElementId m_hostId = ElementId.InvalidElementId;
-        internal StructuralType m_structuralType;
 
         internal FamilyInstance(FamilySymbol symbol, string name) : base(symbol.Document, symbol.Category?.BuiltInCategory ?? BuiltInCategory.INVALID, name) { }
 
-        public FamilySymbol Symbol => m_doc.GetElement(m_typeId) as FamilySymbol;
         public Element Host => m_doc.GetElement(m_hostId);
-        public XYZ FacingOrientation => Transform.CreateRotation(XYZ.BasisZ, m_rotation).OfVector(XYZ.BasisY);
-        public XYZ HandOrientation => FacingOrientation.CrossProduct(XYZ.BasisZ);
         public override Location Location => new LocationPoint(this);
-        public StructuralType StructuralType => m_structuralType;
+        private XYZ FacingOrientation => Transform.CreateRotation(XYZ.BasisZ, m_rotation).OfVector(XYZ.BasisY);
 
         /// <summary>Location ± half the largest length parameter (0.5 ft when it has none) in X, Y and Z.</summary>
         internal override BoundingBoxXYZ Box() {
-            double max = m_params.Where(p => p.StorageType == StorageType.Double).Select(p => p.AsDouble()).DefaultIfEmpty(0).Max();
+            double max = m_params.Where(p => p.m_type == StorageType.Double).Select(p => p.AsDouble()).DefaultIfEmpty(0).Max();
             XYZ h = new XYZ(1, 1, 1) * (max > 0 ? max / 2 : 0.5);
             return new BoundingBoxXYZ { Min = m_point - h, Max = m_point + h };
         }
@@ -189,23 +174,19 @@ namespace Autodesk.Revit.DB {
         internal double m_elevation;
         internal Level(Document doc, double elevation, string name) : base(doc, BuiltInCategory.OST_Levels, name) { m_elevation = elevation; }
         public double Elevation => m_elevation;
-        public double ProjectElevation => m_elevation;
         public static Level Create(Document document, double elevation) {
             document.CheckModifiable();
-            int n = new FilteredElementCollector(document).OfClass(typeof(Level)).GetElementCount() + 1;
+            int n = new FilteredElementCollector(document).OfClass(typeof(Level)).Count() + 1;
             return document.Add(new Level(document, elevation, "标高 " + n));
         }
     }
 
     public class View : Element {
-        internal ViewType m_viewType;
         internal BoundingBoxXYZ m_cropBox;
-        internal int m_scale = 100;
         internal Dictionary<ElementId, OverrideGraphicSettings> m_overrides = new Dictionary<ElementId, OverrideGraphicSettings>();
 
-        internal View(Document doc, ViewType type, string name) : base(doc, BuiltInCategory.OST_Views, name) { m_viewType = type; }
+        internal View(Document doc, string name) : base(doc, BuiltInCategory.OST_Views, name) { }
 
-        public ViewType ViewType => m_viewType;
         public Level GenLevel => m_doc.GetElement(m_levelId) as Level;
         /// <summary>A fresh copy; until set, the box around the model elements (±100 ft when there are none).</summary>
         public BoundingBoxXYZ CropBox {
@@ -216,26 +197,19 @@ namespace Autodesk.Revit.DB {
             }
             set { m_doc.CheckModifiable(); m_cropBox = value.Copy(); }
         }
-        public int Scale {
-            get => m_scale;
-            set { m_doc.CheckModifiable(); m_scale = value; }
-        }
         public void SetElementOverrides(ElementId elementId, OverrideGraphicSettings overrideGraphicSettings) {
             m_doc.CheckModifiable();
             m_overrides[elementId] = overrideGraphicSettings.Copy();
         }
-        public OverrideGraphicSettings GetElementOverrides(ElementId elementId) =>
-            m_overrides.TryGetValue(elementId, out OverrideGraphicSettings o) ? o.Copy() : new OverrideGraphicSettings();
     }
 
     public class ViewPlan : View {
         internal PlanViewRange m_range;
-        internal ViewPlan(Level level) : base(level.Document, ViewType.FloorPlan, level.Name) {
+        internal ViewPlan(Level level) : base(level.Document, level.Name) {
             m_levelId = level.Id;
-            m_range = new PlanViewRange(level.Id);
+            m_range = new PlanViewRange();
         }
-        public PlanViewRange GetViewRange() => m_range.Copy();
-        public void SetViewRange(PlanViewRange newViewRange) { m_doc.CheckModifiable(); m_range = newViewRange.Copy(); }
+        public PlanViewRange GetViewRange() => m_range;
 
         /// <summary>A floor plan of the level, named after it. The view family type is not used.</summary>
         public static ViewPlan Create(Document document, ElementId viewFamilyTypeId, ElementId levelId) {
@@ -247,7 +221,6 @@ namespace Autodesk.Revit.DB {
     public class WallType : ElementType {
         internal double m_width;
         internal WallType(Document doc, string name, double width) : base(doc, BuiltInCategory.OST_Walls, name) { m_width = width; }
-        public double Width => m_width;
         /// <summary>Stand-in only: a basic wall type of the given width (feet).</summary>
         public static WallType Create(Document document, string name, double width) => document.Add(new WallType(document, name, width));
     }
@@ -260,9 +233,7 @@ namespace Autodesk.Revit.DB {
             m_curve = curve.Clone();
         }
 
-        public WallType WallType => m_doc.GetElement(m_typeId) as WallType;
-        public double Width => WallType?.Width ?? 0;
-        public bool Flipped => false;
+        public double Width => (m_doc.GetElement(m_typeId) as WallType)?.m_width ?? 0;
         /// <summary>The wall's normal in plan: Z × the line's direction.</summary>
         public XYZ Orientation => XYZ.BasisZ.CrossProduct(Direction).Normalize();
         public override Location Location => new LocationCurve(this);
@@ -309,9 +280,7 @@ namespace Autodesk.Revit.DB {
             m_loops = profile.Select(l => l.Copy()).ToList();
         }
 
-        public FloorType FloorType => m_doc.GetElement(m_typeId) as FloorType;
-        /// <summary>The outline the floor was made with.</summary>
-        internal IList<CurveLoop> Outline => m_loops.Select(l => l.Copy()).ToList();
+        internal FloorType FloorType => m_doc.GetElement(m_typeId) as FloorType;
         internal double Thickness => FloorType?.Double(FloorType.ThicknessParameter, 150 / 304.8) ?? 150 / 304.8;
 
         /// <summary>A floor with its top at the level's elevation.</summary>
@@ -342,16 +311,6 @@ namespace Autodesk.Revit.DB {
         }
 
         public Element Host => m_doc.GetElement(m_hostId);
-        public CurveArray BoundaryCurves {
-            get {
-                CurveArray a = new CurveArray();
-                foreach (Curve c in m_curves) a.Append(c.Owned(this));
-                return a;
-            }
-        }
-        /// <summary>True for four lines meeting at right angles.</summary>
-        public bool IsRectBoundary => m_curves.Count == 4 && m_curves.All(c => c is Line) &&
-            Enumerable.Range(0, 4).All(i => Math.Abs(((Line)m_curves[i]).Direction.DotProduct(((Line)m_curves[(i + 1) % 4]).Direction)) < 1e-9);
 
         /// <summary>The outline in plan through the host floor's thickness.</summary>
         internal override BoundingBoxXYZ Box() {
@@ -368,7 +327,6 @@ namespace Autodesk.Revit.DB {
         internal ElementId m_lineStyleId = ElementId.InvalidElementId;
         internal CurveElement(Document doc, Curve curve, string name) : base(doc, BuiltInCategory.OST_Lines, name) { m_curve = curve.Clone(); }
 
-        public Curve GeometryCurve => m_curve.Owned(this);
         public override Location Location => new LocationCurve(this);
         public Element LineStyle {
             get => m_doc.GetElement(m_lineStyleId);
@@ -413,7 +371,6 @@ namespace Autodesk.Revit.DB {
             if (boundaries == null || boundaries.Count == 0 || boundaries.Any(l => !l.IsClosed)) throw new RevitArgumentException("The boundaries must be closed loops.");
             return document.Add(new FilledRegion(type, view, boundaries));
         }
-        public IList<CurveLoop> GetBoundaries() => m_loops.Select(l => l.Copy()).ToList();
         public void SetLineStyleId(ElementId id) {
             m_doc.CheckModifiable();
             m_lineStyleId = Get<GraphicsStyle>(m_doc, id, "line style").Id;
@@ -423,14 +380,7 @@ namespace Autodesk.Revit.DB {
     }
 
     public class GraphicsStyle : Element {
-        internal Category m_styleCategory;
-        internal GraphicsStyleType m_styleType;
-        internal GraphicsStyle(Category category, GraphicsStyleType type) : base(category.m_doc, BuiltInCategory.INVALID, category.Name) {
-            m_styleCategory = category;
-            m_styleType = type;
-        }
-        public Category GraphicsStyleCategory => m_styleCategory;
-        public GraphicsStyleType GraphicsStyleType => m_styleType;
+        internal GraphicsStyle(Category category) : base(category.m_doc, BuiltInCategory.INVALID, category.Name) { }
     }
 
     public class LinePatternElement : Element {
@@ -444,13 +394,11 @@ namespace Autodesk.Revit.DB {
     public class IndependentTag : Element {
         internal ElementId m_taggedId;
         internal XYZ m_head;
-        internal bool m_hasLeader;
-        internal IndependentTag(FamilySymbol type, View view, Element tagged, XYZ head, bool leader) : base(view.Document, BuiltInCategory.OST_GenericModelTags, type.Name) {
+        internal IndependentTag(FamilySymbol type, View view, Element tagged, XYZ head) : base(view.Document, BuiltInCategory.OST_GenericModelTags, type.Name) {
             m_typeId = type.Id;
             m_ownerViewId = view.Id;
             m_taggedId = tagged.Id;
             m_head = head;
-            m_hasLeader = leader;
         }
 
         /// <summary>Tags a generic model with the document's first generic model tag type.</summary>
@@ -462,27 +410,10 @@ namespace Autodesk.Revit.DB {
             FamilySymbol type = tagged.Category?.BuiltInCategory != BuiltInCategory.OST_GenericModel ? null :
                 document.Elements.OfType<FamilySymbol>().FirstOrDefault(s => s.Category?.BuiltInCategory == BuiltInCategory.OST_GenericModelTags);
             if (type == null) throw new RevitArgumentException("No tag type is loaded for the category of the element.");
-            return document.Add(new IndependentTag(type, view, tagged, pnt, addLeader));
+            return document.Add(new IndependentTag(type, view, tagged, pnt));
         }
 
-        public XYZ TagHeadPosition {
-            get => m_head;
-            set { m_doc.CheckModifiable(); m_head = value; }
-        }
-        public bool HasLeader {
-            get => m_hasLeader;
-            set { m_doc.CheckModifiable(); m_hasLeader = value; }
-        }
         public ElementId TaggedLocalElementId => m_taggedId;
-        public ICollection<ElementId> GetTaggedLocalElementIds() => new List<ElementId> { m_taggedId };
-        /// <summary>The tagged element's parameter named by the tag type's "标签" value, or "".</summary>
-        public string TagText {
-            get {
-                string label = m_doc.GetElement(m_typeId)?.LookupParameter("标签")?.AsString();
-                Parameter p = string.IsNullOrEmpty(label) ? null : m_doc.GetElement(m_taggedId)?.LookupParameter(label);
-                return p == null ? "" : (p.StorageType == StorageType.String ? p.AsString() : p.AsValueString()) ?? "";
-            }
-        }
         internal override BoundingBoxXYZ Box() => new BoundingBoxXYZ { Min = m_head - new XYZ(0.5, 0.5, 0.5), Max = m_head + new XYZ(0.5, 0.5, 0.5) };
         internal override IEnumerable<ElementId> DependsOn() => base.DependsOn().Append(m_taggedId);
         internal override void Apply(Transform t) => m_head = t.OfPoint(m_head);
@@ -512,7 +443,6 @@ namespace Autodesk.Revit.DB {
             get => m_text;
             set { m_doc.CheckModifiable(); m_text = value; }
         }
-        public XYZ Coord => m_coord;
         internal override BoundingBoxXYZ Box() => new BoundingBoxXYZ { Min = m_coord - new XYZ(0.5, 0.5, 0.5), Max = m_coord + new XYZ(0.5, 0.5, 0.5) };
         internal override void Apply(Transform t) => m_coord = t.OfPoint(m_coord);
         internal override XYZ RefPoint() => m_coord;
@@ -521,35 +451,19 @@ namespace Autodesk.Revit.DB {
     public class Dimension : Element {
         internal Line m_line;
         internal List<ElementId> m_refs;
-        internal string m_prefix = "";
         internal Dimension(View view, Line line, IEnumerable<ElementId> refs) : base(view.Document, BuiltInCategory.OST_Dimensions, "线性尺寸标注样式") {
             m_ownerViewId = view.Id;
             m_line = (Line)line.Clone();
             m_refs = refs.ToList();
         }
 
-        public Curve Curve => m_line.Owned(this);
-        public ReferenceArray References {
-            get {
-                ReferenceArray a = new ReferenceArray();
-                foreach (ElementId id in m_refs) {
-                    Element e = m_doc.GetElement(id);
-                    if (e != null) a.Append(new Reference(e));
-                }
-                return a;
-            }
-        }
-        public int NumberOfSegments => m_refs.Count > 2 ? m_refs.Count - 1 : 0;
+        public Curve Curve => m_line.Clone();
         /// <summary>The distance, along the line, between the first and the last reference's points.</summary>
         public double? Value {
             get {
                 List<double> t = Positions();
                 return t.Count < 2 ? (double?)null : Math.Abs(t[t.Count - 1] - t[0]);
             }
-        }
-        public string Prefix {
-            get => m_prefix;
-            set { m_doc.CheckModifiable(); m_prefix = value ?? ""; }
         }
 
         private List<double> Positions() => m_refs.Select(id => m_doc.GetElement(id)?.RefPoint()).Where(p => p != null)
@@ -567,7 +481,7 @@ namespace Autodesk.Revit.DB {
         internal Group(Document doc, IEnumerable<ElementId> members, string name) : base(doc, BuiltInCategory.OST_IOSModelGroups, name) {
             m_members = members.ToList();
         }
-        public IList<ElementId> GetMemberIds() => m_members.Where(id => m_doc.GetElement(id) != null).ToList();
+        internal IList<ElementId> GetMemberIds() => m_members.Where(id => m_doc.GetElement(id) != null).ToList();
         internal override BoundingBoxXYZ Box() => BoundingBoxXYZ.Union(GetMemberIds().Select(id => m_doc.GetElement(id).Box()));
         /// <summary>A group goes when all its members are gone.</summary>
         internal override bool DeletedWith(HashSet<ElementId> deleted) => GetMemberIds().All(deleted.Contains);
@@ -577,21 +491,10 @@ namespace Autodesk.Revit.DB {
         internal Document m_link;
         internal RevitLinkInstance(Document host, Document link) : base(host, BuiltInCategory.OST_RvtLinks, link.Title) { m_link = link; }
         public Document GetLinkDocument() => m_link;
-        public Transform GetTotalTransform() => Transform.Identity;
-        /// <summary>Stand-in only: links the document into host at the origin (in Revit, loaded from a file).</summary>
-        public static RevitLinkInstance Create(Document host, Document linked) {
-            host.CheckModifiable();
-            linked.m_isLinked = true;
-            return host.Add(new RevitLinkInstance(host, linked));
-        }
         internal override BoundingBoxXYZ Box() => BoundingBoxXYZ.Union(m_link.Elements.Where(e => !e.ViewSpecific).Select(e => e.Box()));
     }
 
     public static class ElementTransformUtils {
-        public static void MoveElement(Document document, ElementId elementToMove, XYZ translation) {
-            document.CheckModifiable();
-            Element.Get<Element>(document, elementToMove, "element").Apply(Transform.CreateTranslation(translation));
-        }
         public static void RotateElement(Document document, ElementId elementToRotate, Line axis, double angle) {
             document.CheckModifiable();
             Element.Get<Element>(document, elementToRotate, "element").Apply(Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin));

@@ -6,28 +6,24 @@ using System.Linq;
 using RevitArgumentException = Autodesk.Revit.Exceptions.ArgumentException;
 
 namespace Autodesk.Revit.DB.ExtensibleStorage {
-    public enum AccessLevel { Public, Vendor, Application }
-
-    public class Field {
+    internal class Field {
         internal Field(Schema schema, string name, Type valueType) { Schema = schema; FieldName = name; ValueType = valueType; }
         internal Schema Schema { get; }
-        public string FieldName { get; }
-        public Type ValueType { get; }
+        internal string FieldName { get; }
+        internal Type ValueType { get; }
     }
 
     public class Schema {
         private static readonly Dictionary<Guid, Schema> s_schemas = new Dictionary<Guid, Schema>();
         internal readonly List<Field> m_fields = new List<Field>();
 
-        internal Schema(Guid guid, string name) { GUID = guid; SchemaName = name; }
+        internal Schema(Guid guid) { GUID = guid; }
 
-        public Guid GUID { get; }
-        public string SchemaName { get; }
+        internal Guid GUID { get; }
         public static Schema Lookup(Guid guid) {
             lock (s_schemas) return s_schemas.TryGetValue(guid, out Schema s) ? s : null;
         }
-        public Field GetField(string fieldName) => m_fields.FirstOrDefault(f => f.FieldName == fieldName);
-        public IList<Field> ListFields() => m_fields.ToList();
+        internal Field GetField(string fieldName) => m_fields.FirstOrDefault(f => f.FieldName == fieldName);
 
         internal static Schema Register(Schema schema) {
             lock (s_schemas) {
@@ -39,19 +35,14 @@ namespace Autodesk.Revit.DB.ExtensibleStorage {
 
     public class FieldBuilder {
         internal FieldBuilder() { }
-        public FieldBuilder SetDocumentation(string documentation) => this;
     }
 
     public class SchemaBuilder {
         private readonly Guid m_guid;
-        private string m_name = "";
         private readonly List<(string name, Type type)> m_fields = new List<(string, Type)>();
 
         public SchemaBuilder(Guid guid) { m_guid = guid; }
-        public SchemaBuilder SetSchemaName(string schemaName) { m_name = schemaName; return this; }
-        public SchemaBuilder SetReadAccessLevel(AccessLevel readAccessLevel) => this;
-        public SchemaBuilder SetWriteAccessLevel(AccessLevel writeAccessLevel) => this;
-        public SchemaBuilder SetVendorId(string vendorId) => this;
+        public SchemaBuilder SetSchemaName(string schemaName) => this;
         public FieldBuilder AddSimpleField(string fieldName, Type fieldType) {
             if (string.IsNullOrEmpty(fieldName) || m_fields.Any(f => f.name == fieldName)) throw new RevitArgumentException("The field name is empty or already used.");
             m_fields.Add((fieldName, fieldType));
@@ -59,7 +50,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage {
         }
         /// <summary>Registers the schema (process-wide); a GUID can be registered once.</summary>
         public Schema Finish() {
-            Schema s = new Schema(m_guid, m_name);
+            Schema s = new Schema(m_guid);
             s.m_fields.AddRange(m_fields.Select(f => new Field(s, f.name, f.type)));
             return Schema.Register(s);
         }
@@ -68,20 +59,20 @@ namespace Autodesk.Revit.DB.ExtensibleStorage {
     public class Entity {
         private readonly Dictionary<string, object> m_values = new Dictionary<string, object>();
 
-        public Entity() { }
+        internal Entity() { }
         public Entity(Schema schema) { Schema = schema; }
 
-        public Schema Schema { get; }
+        internal Schema Schema { get; }
         public bool IsValid() => Schema != null;
 
         public void Set<T>(string fieldName, T value) => Set(FieldOf<T>(fieldName), value);
-        public void Set<T>(Field field, T value) {
+        private void Set<T>(Field field, T value) {
             Check<T>(field);
             m_values[field.FieldName] = value;
         }
         /// <summary>The stored value; "" for a string never set, default(T) for others.</summary>
         public T Get<T>(string fieldName) => Get<T>(FieldOf<T>(fieldName));
-        public T Get<T>(Field field) {
+        private T Get<T>(Field field) {
             Check<T>(field);
             if (m_values.TryGetValue(field.FieldName, out object v)) return (T)v;
             return typeof(T) == typeof(string) ? (T)(object)"" : default(T);

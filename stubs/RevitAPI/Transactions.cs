@@ -79,8 +79,8 @@ namespace Autodesk.Revit.DB {
         /// <summary>Raises FailuresProcessing with the failures posted in it; rolls back when a handler asked to.</summary>
         public TransactionStatus Commit() {
             CheckStarted();
-            FailuresProcessingEventArgs args = new FailuresProcessingEventArgs(new FailuresAccessor(m_doc, m_name, m_failures));
-            m_doc.Application.RaiseFailuresProcessing(args);
+            FailuresProcessingEventArgs args = new FailuresProcessingEventArgs(new FailuresAccessor(m_name, m_failures));
+            m_doc.m_application.RaiseFailuresProcessing(args);
             m_doc.m_transaction = null;
             if (args.m_rollBack) {
                 m_doc.Restore(m_state);
@@ -98,7 +98,6 @@ namespace Autodesk.Revit.DB {
         }
 
         public TransactionStatus GetStatus() => m_status;
-        public string GetName() => m_name;
         public bool HasStarted() => m_status != TransactionStatus.Uninitialized;
         public bool HasEnded() => m_status == TransactionStatus.Committed || m_status == TransactionStatus.RolledBack;
 
@@ -117,8 +116,7 @@ namespace Autodesk.Revit.DB {
         private TransactionStatus m_status = TransactionStatus.Uninitialized;
         private Document.State m_state;
 
-        public TransactionGroup(Document document) : this(document, null) { }
-        public TransactionGroup(Document document, string name) { m_doc = document; m_name = name; }
+        public TransactionGroup(Document document) { m_doc = document; }
 
         public TransactionStatus Start() => Start(m_name);
 
@@ -132,21 +130,16 @@ namespace Autodesk.Revit.DB {
             return m_status = TransactionStatus.Started;
         }
 
-        public TransactionStatus Commit() {
+        public TransactionStatus Assimilate() {
             End();
             return m_status = TransactionStatus.Committed;
         }
-
-        public TransactionStatus Assimilate() => Commit();
 
         public TransactionStatus RollBack() {
             End();
             m_doc.Restore(m_state);
             return m_status = TransactionStatus.RolledBack;
         }
-
-        public TransactionStatus GetStatus() => m_status;
-        public bool HasStarted() => m_status != TransactionStatus.Uninitialized;
 
         public void Dispose() {
             if (m_status != TransactionStatus.Started) return;
@@ -167,32 +160,13 @@ namespace Autodesk.Revit.DB {
     public enum FailureProcessingResult { Continue, ProceedWithRollBack, ProceedWithCommit, WaitForUserInput }
 
     public class FailureDefinitionId {
-        public FailureDefinitionId(Guid guid) { Guid = guid; }
-        public Guid Guid { get; }
+        public FailureDefinitionId(Guid guid) { }
     }
 
     public class FailureMessage {
-        private readonly List<ElementId> m_failing = new List<ElementId>();
-        public FailureMessage(FailureDefinitionId id) : this(id, FailureSeverity.Warning, "") { }
         /// <summary>Stand-in only: in Revit the severity comes from the registered failure definition.</summary>
-        public FailureMessage(FailureDefinitionId id, FailureSeverity severity) : this(id, severity, "") { }
-        /// <summary>Stand-in only: in Revit the severity and text come from the registered failure definition.</summary>
-        public FailureMessage(FailureDefinitionId id, FailureSeverity severity, string descriptionText) {
-            FailureDefinitionId = id;
-            Severity = severity;
-            DescriptionText = descriptionText ?? "";
-        }
-        internal FailureDefinitionId FailureDefinitionId { get; }
+        public FailureMessage(FailureDefinitionId id, FailureSeverity severity) { Severity = severity; }
         internal FailureSeverity Severity { get; }
-        internal string DescriptionText { get; }
-        internal IList<ElementId> FailingElements => m_failing;
-        public FailureMessage SetFailingElement(ElementId id) {
-            m_failing.Clear();
-            m_failing.Add(id);
-            return this;
-        }
-        public FailureSeverity GetSeverity() => Severity;
-        public string GetDescriptionText() => DescriptionText;
     }
 
     public class FailureMessageKey {
@@ -203,42 +177,33 @@ namespace Autodesk.Revit.DB {
         internal readonly FailureMessage m_message;
         internal FailureMessageAccessor(FailureMessage message) { m_message = message; }
         public FailureSeverity GetSeverity() => m_message.Severity;
-        public string GetDescriptionText() => m_message.DescriptionText;
-        public ICollection<ElementId> GetFailingElementIds() => m_message.FailingElements.ToList();
     }
 
     public class FailuresAccessor {
-        private readonly Document m_doc;
         private readonly string m_name;
         private readonly List<FailureMessageAccessor> m_pending;
 
-        internal FailuresAccessor(Document doc, string transactionName, IEnumerable<FailureMessage> failures) {
-            m_doc = doc;
+        internal FailuresAccessor(string transactionName, IEnumerable<FailureMessage> failures) {
             m_name = transactionName;
             m_pending = failures.Select(f => new FailureMessageAccessor(f)).ToList();
         }
 
         public string GetTransactionName() => m_name;
-        public Document GetDocument() => m_doc;
         public IList<FailureMessageAccessor> GetFailureMessages() => m_pending.ToList();
         public void ResolveFailure(FailureMessageAccessor failure) => m_pending.Remove(failure);
         public void DeleteWarning(FailureMessageAccessor failure) => m_pending.Remove(failure);
-        public void DeleteAllWarnings() => m_pending.RemoveAll(f => f.GetSeverity() == FailureSeverity.Warning);
     }
 }
 
 namespace Autodesk.Revit.DB.Events {
     public class FailuresProcessingEventArgs : EventArgs {
         private readonly FailuresAccessor m_accessor;
-        private FailureProcessingResult m_result = FailureProcessingResult.Continue;
         /// <summary>Set once any handler asked for ProceedWithRollBack.</summary>
         internal bool m_rollBack;
 
         internal FailuresProcessingEventArgs(FailuresAccessor accessor) { m_accessor = accessor; }
         public FailuresAccessor GetFailuresAccessor() => m_accessor;
-        public FailureProcessingResult GetProcessingResult() => m_result;
         public void SetProcessingResult(FailureProcessingResult result) {
-            m_result = result;
             m_rollBack |= result == FailureProcessingResult.ProceedWithRollBack;
         }
     }

@@ -2,7 +2,6 @@
 // selection and its picks. A pick takes its input from PickInput (the host window or a test) and pumps window
 // messages while it waits; Esc (PickInput.Escape, or user32's key state) cancels it.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -23,7 +22,6 @@ namespace Autodesk.Revit.UI {
         /// <summary>Stand-in only (Revit makes it): the data a command runs with.</summary>
         public ExternalCommandData(UIApplication application) { Application = application; }
         public UIApplication Application { get; }
-        public View View => Application.ActiveUIDocument?.ActiveView;
     }
 
     public class UIApplication {
@@ -64,11 +62,6 @@ namespace Autodesk.Revit.UI {
             if (!m_views.TryGetValue(v.Id, out UIView ui)) m_views[v.Id] = ui = new UIView(v);
             return new List<UIView> { ui };
         }
-        /// <summary>Zooms the active view to the element's box.</summary>
-        public void ShowElements(ElementId elementId) {
-            BoundingBoxXYZ box = Document.GetElement(elementId)?.get_BoundingBox(ActiveView);
-            if (box != null) GetOpenUIViews().FirstOrDefault()?.ZoomAndCenterRectangle(box.Min, box.Max);
-        }
     }
 
     public class UIView {
@@ -80,20 +73,10 @@ namespace Autodesk.Revit.UI {
         }
         public ElementId ViewId { get; }
         public void ZoomAndCenterRectangle(XYZ viewCorner1, XYZ viewCorner2) => m_corners = new List<XYZ> { viewCorner1, viewCorner2 };
-        public IList<XYZ> GetZoomCorners() => m_corners.ToList();
     }
 
-    public class ElementSet : IEnumerable {
-        private readonly List<Element> m_items = new List<Element>();
+    public class ElementSet {
         public ElementSet() { }
-        public bool Insert(Element element) {
-            if (m_items.Contains(element)) return false;
-            m_items.Add(element);
-            return true;
-        }
-        public int Size => m_items.Count;
-        public bool IsEmpty => m_items.Count == 0;
-        public IEnumerator GetEnumerator() => m_items.GetEnumerator();
     }
 }
 
@@ -124,7 +107,6 @@ namespace Autodesk.Revit.UI.Selection {
         private List<ElementId> m_ids = new List<ElementId>();
         internal Selection(UIDocument uiDoc) { m_uiDoc = uiDoc; }
 
-        public ICollection<ElementId> GetElementIds() => m_ids.ToList();
         public void SetElementIds(ICollection<ElementId> elementIds) => m_ids = elementIds.ToList();
 
         public PickedBox PickBox(PickBoxStyle style, string statusPrompt) {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Windows.Forms;
-using System.Xml;
 
 using Autodesk.Revit.DB;
 using HYCodeBase.WinForm;
@@ -115,32 +113,7 @@ namespace Structure_OpeningCreate.ConfigForm
         /// </summary>
         private void OpeningRemoveForm_FormClosed(object sender, FormClosedEventArgs e)
         {
-            XmlDocument xmlDoc = new XmlDocument();
-            if (File.Exists(strPath))
-            {
-                XmlReaderSettings xmlReaderSettings = new XmlReaderSettings();
-                xmlReaderSettings.IgnoreComments = true;
-                XmlReader xmlReader = XmlReader.Create(strPath, xmlReaderSettings);
-                xmlDoc.Load(xmlReader);
-                XmlElement rootElem = xmlDoc.DocumentElement;
-                rootElem.SetAttribute("X", Location.X.ToString());
-                rootElem.SetAttribute("Y", Location.Y.ToString());
-                xmlReader.Close();
-            }
-            else
-            {
-                string strPathDir = Path.GetDirectoryName(strPath);
-                if (!Directory.Exists(strPathDir))
-                {
-                    Directory.CreateDirectory(strPathDir);
-                }
-                xmlDoc.AppendChild(xmlDoc.CreateXmlDeclaration("1.0", "utf-8", null));
-                XmlElement root = xmlDoc.CreateElement("ConfigLocation");
-                xmlDoc.AppendChild(root);
-                root.SetAttribute("X", Location.X.ToString());
-                root.SetAttribute("Y", Location.Y.ToString());
-            }
-            xmlDoc.Save(strPath);
+            SaveFormLocation(strPath);
         }
     }
 }

@@ -119,10 +119,7 @@ namespace Structure_OpeningCommon.DbOpening
             }
             catch (Exception)
             {
-                if (tran.HasStarted() && !tran.HasEnded())
-                {
-                    tran.RollBack();
-                }
+                CommonInterface.RollBackIfStarted(tran);
                 return false;
             }
         }
@@ -249,7 +246,7 @@ namespace Structure_OpeningCommon.DbOpening
         public override string GetCutSize(bool bWithUnit)
         {
             double cutHeight = (m_profile as OpeningProfileRect).m_cutHeight;
-            return UnitUtility.FeetToMM(cutHeight).ToString(ConstFieldName.StrAfterFloatingPoint) + (bWithUnit ? "mm" : string.Empty);
+            return CommonInterface.ToMMText(cutHeight) + (bWithUnit ? "mm" : string.Empty);
         }
     }
 
@@ -296,10 +293,7 @@ namespace Structure_OpeningCommon.DbOpening
             }
             catch (Exception)
             {
-                if (tran.HasStarted() && !tran.HasEnded())
-                {
-                    tran.RollBack();
-                }
+                CommonInterface.RollBackIfStarted(tran);
                 return false;
             }
         }

@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
-using HYCodeBase.Math;
-
 using Structure_OpeningCommon.DataEnum;
 using Structure_OpeningCommon.OpeningEX;
+using Structure_OpeningCommon.Public;
 
 namespace Structure_OpeningCommon.OpeningDim
 {
@@ -54,7 +52,7 @@ namespace Structure_OpeningCommon.OpeningDim
                     }
                     catch (Exception)
                     {
-                        RollBackIfStarted(tran);
+                        CommonInterface.RollBackIfStarted(tran);
                     }
                 }
             }
@@ -90,7 +88,7 @@ namespace Structure_OpeningCommon.OpeningDim
             }
             catch (Exception)
             {
-                RollBackIfStarted(tran);
+                CommonInterface.RollBackIfStarted(tran);
             }
         }
 
@@ -127,7 +125,7 @@ namespace Structure_OpeningCommon.OpeningDim
             }
             catch (Exception)
             {
-                RollBackIfStarted(tran);
+                CommonInterface.RollBackIfStarted(tran);
                 return null;
             }
         }
@@ -199,7 +197,7 @@ namespace Structure_OpeningCommon.OpeningDim
             }
             catch (Exception)
             {
-                RollBackIfStarted(tran);
+                CommonInterface.RollBackIfStarted(tran);
                 return false;
             }
         }
@@ -224,8 +222,8 @@ namespace Structure_OpeningCommon.OpeningDim
         /// </summary>
         private static string GetDimText(OpeningXData xData, EDimItemType type)
         {
-            string strWidth = ToMMText(xData.m_dWidth);
-            string strHeight = ToMMText(xData.m_dHeight);
+            string strWidth = CommonInterface.ToMMText(xData.m_dWidth);
+            string strHeight = CommonInterface.ToMMText(xData.m_dHeight);
             switch (type)
             {
                 case EDimItemType.E_OnlyLength:
@@ -244,20 +242,6 @@ namespace Structure_OpeningCommon.OpeningDim
             }
         }
 
-        /// <summary>
-        /// 英尺换算为整毫米文字
-        /// </summary>
-        private static string ToMMText(double dFeet)
-        {
-            return Math.Round(UnitUtility.FeetToMM(dFeet)).ToString("0", CultureInfo.InvariantCulture);
-        }
 
-        private static void RollBackIfStarted(Transaction tran)
-        {
-            if (tran.GetStatus() == TransactionStatus.Started)
-            {
-                tran.RollBack();
-            }
-        }
     }
 }

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using HYCodeBase.Math;
 using Structure_OpeningCommon.DataEnum;
 using Structure_OpeningCommon.Public;
 
@@ -28,11 +27,6 @@ namespace Structure_OpeningCommon.OpeningProfile
         /// 尺寸文字(mm)，矩形为"宽X高"，圆形为直径
         /// </summary>
         public abstract string GetSizeText();
-
-        protected static string ToMMText(double feet)
-        {
-            return UnitUtility.FeetToMM(feet).ToString(ConstFieldName.StrAfterFloatingPoint);
-        }
     }
 
     /// <summary>
@@ -51,7 +45,7 @@ namespace Structure_OpeningCommon.OpeningProfile
 
         public override string GetSizeText()
         {
-            return ToMMText(m_width) + "X" + ToMMText(m_height);
+            return CommonInterface.ToMMText(m_width) + "X" + CommonInterface.ToMMText(m_height);
         }
     }
 
@@ -68,7 +62,7 @@ namespace Structure_OpeningCommon.OpeningProfile
 
         public override string GetSizeText()
         {
-            return ToMMText(m_diameter);
+            return CommonInterface.ToMMText(m_diameter);
         }
     }
 }

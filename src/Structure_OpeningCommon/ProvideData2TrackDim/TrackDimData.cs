@@ -3,6 +3,8 @@ using System.Collections.Generic;
 
 using Autodesk.Revit.DB;
 
+using Structure_OpeningCommon.Public;
+
 namespace Structure_OpeningCommon.ProvideData2TrackDim
 {
     /// <summary>
@@ -86,7 +88,7 @@ namespace Structure_OpeningCommon.ProvideData2TrackDim
             }
             catch (Exception)
             {
-                RollBackIfStarted(tran);
+                CommonInterface.RollBackIfStarted(tran);
                 return false;
             }
         }
@@ -157,7 +159,7 @@ namespace Structure_OpeningCommon.ProvideData2TrackDim
             }
             catch (Exception)
             {
-                RollBackIfStarted(tran);
+                CommonInterface.RollBackIfStarted(tran);
                 return new ReferenceArray();
             }
 
@@ -202,16 +204,9 @@ namespace Structure_OpeningCommon.ProvideData2TrackDim
             }
             catch (Exception)
             {
-                RollBackIfStarted(tran);
+                CommonInterface.RollBackIfStarted(tran);
             }
         }
 
-        private static void RollBackIfStarted(Transaction tran)
-        {
-            if (tran.GetStatus() == TransactionStatus.Started)
-            {
-                tran.RollBack();
-            }
-        }
     }
 }

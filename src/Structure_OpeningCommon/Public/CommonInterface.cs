@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using HYCodeBase.Math;
 using Structure_OpeningCommon.DbOpening;
 
 namespace Structure_OpeningCommon.Public
@@ -47,6 +48,25 @@ namespace Structure_OpeningCommon.Public
             {
                 tran?.RollBack();
                 return null;
+            }
+        }
+
+        /// <summary>
+        /// 英尺换算为整毫米文字
+        /// </summary>
+        public static string ToMMText(double feet)
+        {
+            return UnitUtility.FeetToMM(feet).ToString(ConstFieldName.StrAfterFloatingPoint);
+        }
+
+        /// <summary>
+        /// 出错时回滚仍在进行的事务
+        /// </summary>
+        public static void RollBackIfStarted(Transaction tran)
+        {
+            if (tran.GetStatus() == TransactionStatus.Started)
+            {
+                tran.RollBack();
             }
         }
 

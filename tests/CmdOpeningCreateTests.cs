@@ -34,7 +34,8 @@ namespace OpeningCreate.Tests
             var walls = Models.Walls(doc);
             string path = Models.List("SELECTION_BOX",
                 Models.Opening("Wall", walls[0].UniqueId, 3000, 0, 1500, "400X300"),
-                Models.Opening("Wall", walls[1].UniqueId, 10000, 3000, 1200, "200"));
+                Models.Opening("Wall", walls[1].UniqueId, 10000, 3000, 1200, "200"),
+                Models.Opening("Wall", walls[1].UniqueId, 10000, 3000, 4500, "300X300"));
             Script script = ChooseList(path)
                 .On<OpeningSelectForm>(f => Script.Click(f, "btnOK"))
                 .Rectangle(-5, -5, 40, 15)
@@ -61,8 +62,11 @@ namespace OpeningCreate.Tests
 
             XElement list = XDocument.Load(path).Root;
             Assert.Equal("SELECTION_BOX", (string)list.Attribute("SelectModel"));
-            Assert.Equal(new[] { "AlreadyOperating", "AlreadyOperating" }, list.Elements("Opening").Select(e => (string)e.Attribute("State")));
-            Assert.Equal(openings.Select(o => o.UniqueId), list.Elements("Opening").Select(e => (string)e.Attribute("Guid")));
+            Assert.Equal(new[] { "AlreadyOperating", "AlreadyOperating", "NoOperating" }, list.Elements("Opening").Select(e => (string)e.Attribute("State")));
+            Assert.Equal(openings.Select(o => o.UniqueId).Append(""), list.Elements("Opening").Select(e => (string)e.Attribute("Guid")));
+            // the entry above the box's level band stays in the file as it was
+            XElement outside = list.Elements("Opening").Last();
+            Assert.Equal(("4500", "300", ""), ((string)outside.Attribute("Z"), (string)outside.Attribute("Width"), (string)outside.Attribute("OpeningName")));
 
             // run again on the written-back list: nothing is offered, nothing is made twice
             doc.Save();

@@ -88,7 +88,8 @@ namespace Structure_OpeningCommon.Public
             {
                 dlg.Title = "选择开洞数据文件";
                 dlg.Filter = "开洞数据文件 (*.xml)|*.xml";
-                string strDir = Path.GetDirectoryName(tbXmlPath.Text.Trim());
+                string strPath = tbXmlPath.Text.Trim();
+                string strDir = strPath == "" ? "" : Path.GetDirectoryName(strPath);
                 if (!string.IsNullOrEmpty(strDir) && Directory.Exists(strDir))
                 {
                     dlg.InitialDirectory = strDir;

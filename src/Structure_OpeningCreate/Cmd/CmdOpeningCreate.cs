@@ -142,12 +142,13 @@ namespace Structure_OpeningCreate.Cmd {
                         return Result.Cancelled;
                     }
                     // In whole-project mode the imported list is used unfiltered.
+                    LinkedList<DbOpeningBase> lstSelectOpening = m_lstDataOriginalOpening;
                     if (!frmOpeningSelect.IsSelectProject) {
-                        m_lstDataOriginalOpening
+                        lstSelectOpening
                             = ProcessSelectOpening(m_lstDataOriginalOpening, cmdData, frmOpeningSelect);
                     }
                     //根据洞口类型与工作集过滤出需要创建的洞口
-                    Filter3DModelStructOpening();
+                    Filter3DModelStructOpening(lstSelectOpening);
                     if (!Call3DModelingFunc(uiDoc, frmOpeningSelect)) {
                         return Result.Cancelled;
                     }
@@ -671,13 +672,14 @@ namespace Structure_OpeningCreate.Cmd {
         /// <summary>
         /// 根据洞口类型与工作集过滤出需要创建的洞口
         /// </summary>
-        private void Filter3DModelStructOpening() {
+        /// <param name="lstSelectOpening">框选或按楼层模式过滤出来的洞口</param>
+        private void Filter3DModelStructOpening(LinkedList<DbOpeningBase> lstSelectOpening) {
             WorksetTable wsTable = m_uiDoc.GetWorksetTable();
             WorksetId idWorkset = wsTable.GetActiveWorksetId();
             Workset workset = wsTable.GetWorkset(idWorkset);
             // Without a workset, the host lookup alone decides the class.
             if (workset == null) {
-                foreach (DbOpeningBase dbOpeningData in m_lstDataOriginalOpening) {
+                foreach (DbOpeningBase dbOpeningData in lstSelectOpening) {
                     //切割物体，是否存在本项目
                     Element e1 = m_uiDoc.GetElement(dbOpeningData.m_strHostUniqueId);
                     // Entries already created are skipped, so rerunning on a written-back list
@@ -712,7 +714,7 @@ namespace Structure_OpeningCreate.Cmd {
                     HYMessageBox.Show("当前工作集为非编辑状态，请设置为编辑状态");
                     return;
                 }
-                foreach (DbOpeningBase dbOpeningData in m_lstDataOriginalOpening) {
+                foreach (DbOpeningBase dbOpeningData in lstSelectOpening) {
                     //切割物件，是否存在本项目
                     Element e1 = m_uiDoc.GetElement(dbOpeningData.m_strHostUniqueId);
                     if (dbOpeningData.m_eOpeningState == EOpeningState.AlreadyOperating) continue;

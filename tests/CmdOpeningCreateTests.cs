@@ -112,7 +112,6 @@ namespace OpeningCreate.Tests
             string path = Models.List("WHOLE_PROJECT",
                 Models.Opening("Wall", Models.Walls(doc)[0].UniqueId, 3000, 0, 1500, "400X300"),
                 Models.Opening("Wall", other.UniqueId, 2000, 1524, 1500, "500X300"),
-                Models.Opening("Wall", "missing", 4000, 0, 1500, "600X300"),
                 Models.Opening("StructPanel", floor, 3000, 3000, 2925, "400X300"),
                 Models.Opening("StructPanel", floor, 6000, 3000, 2925, "200X250"),
                 Models.Opening("StructPanel", "missing", 7000, 3000, 2925, "700X300"));
@@ -130,7 +129,7 @@ namespace OpeningCreate.Tests
             Assert.Equal(Result.Cancelled, Host.Execute(new CmdOpeningCreate(), Host.Data(doc), script));
 
             // hosts found on the active workset can be ticked; others are shown locked
-            Assert.Equal(new[] { ("400X300", true, false), ("500X300", false, true), ("600X300", false, true) }, walls);
+            Assert.Equal(new[] { ("400X300", true, false), ("500X300", false, true) }, walls);
             // slab openings: the width threshold (300 mm) decides, a missing host stays locked
             Assert.Equal(new[] { ("400X300", true, false), ("200X250", false, true), ("700X300", false, true) }, slab);
             Assert.Equal(new[] { ("400X300", true, false), ("200X250", true, false), ("700X300", false, true) }, slabAt200);

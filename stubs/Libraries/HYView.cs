@@ -7,9 +7,7 @@ namespace HYView
 {
     public enum CmdViewType
     {
-        Structure3DView,
-        ArchitecturePlan,
-        StructurePlan
+        Structure3DView
     }
 
     public static class SwitchView

@@ -11,7 +11,7 @@ using Autodesk.Revit.DB.Events;
 
 namespace WelviVio.ProgressBar
 {
-    /// <summary>A progress window; its optional stop button sets m_stopTag.</summary>
+    /// <summary>A progress window; its stop button sets m_stopTag.</summary>
     public class ProgressBarForm : Form
     {
         public bool m_stopTag = false;
@@ -23,7 +23,7 @@ namespace WelviVio.ProgressBar
             FormBorderStyle = FormBorderStyle.FixedDialog;
             ControlBox = false;
             StartPosition = FormStartPosition.CenterScreen;
-            ClientSize = new Size(360, showStop ? 80 : 44);
+            ClientSize = new Size(360, 80);
 
             m_progressBar = new System.Windows.Forms.ProgressBar
             {
@@ -36,18 +36,15 @@ namespace WelviVio.ProgressBar
             };
             Controls.Add(m_progressBar);
 
-            if (showStop)
+            Button buttonStop = new Button
             {
-                Button buttonStop = new Button
-                {
-                    Name = "buttonStop",
-                    Text = "停止",
-                    Location = new System.Drawing.Point(273, 44),
-                    Size = new Size(75, 25),
-                };
-                buttonStop.Click += (sender, e) => m_stopTag = true;
-                Controls.Add(buttonStop);
-            }
+                Name = "buttonStop",
+                Text = "停止",
+                Location = new System.Drawing.Point(273, 44),
+                Size = new Size(75, 25),
+            };
+            buttonStop.Click += (sender, e) => m_stopTag = true;
+            Controls.Add(buttonStop);
         }
 
         /// <summary>Steps the bar by one and lets the window handle its messages (the stop button).</summary>
@@ -176,24 +173,20 @@ namespace WelviVio.LIB
 
     /// <summary>
     /// A FailuresProcessing handler that, for the named transactions, deletes warnings and resolves errors
-    /// (as its kind allows) so no failure dialog stops the command.
+    /// so no failure dialog stops the command.
     /// </summary>
     public class HideWarningAndErroringKit
     {
         public enum HideKitEnum
         {
-            HideWarningAndError = 0,
-            HideWarning,
-            HideError
+            HideWarningAndError = 0
         }
 
         private readonly List<string> m_transactionNames;
-        private readonly HideKitEnum m_kind;
 
         public HideWarningAndErroringKit(List<string> transactionNames, HideKitEnum kind)
         {
-            m_transactionNames = transactionNames ?? new List<string>();
-            m_kind = kind;
+            m_transactionNames = transactionNames;
         }
 
         public void OnFailuresProcessing(object sender, FailuresProcessingEventArgs e)
@@ -203,16 +196,14 @@ namespace WelviVio.LIB
             {
                 return;
             }
-            bool hideWarning = m_kind != HideKitEnum.HideError;
-            bool hideError = m_kind != HideKitEnum.HideWarning;
             foreach (FailureMessageAccessor failure in accessor.GetFailureMessages().ToList())
             {
                 FailureSeverity severity = failure.GetSeverity();
-                if (severity == FailureSeverity.Warning && hideWarning)
+                if (severity == FailureSeverity.Warning)
                 {
                     accessor.DeleteWarning(failure);
                 }
-                else if (severity == FailureSeverity.Error && hideError)
+                else if (severity == FailureSeverity.Error)
                 {
                     accessor.ResolveFailure(failure);
                 }

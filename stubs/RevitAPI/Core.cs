@@ -88,7 +88,6 @@ namespace Autodesk.Revit.DB {
         OST_Views = -2000279,
         OST_TextNotes = -2000300,
         OST_FloorOpening = -2000898,
-        OST_SWallRectOpening = -2000999,
         OST_DetailComponents = -2002000,
         OST_StructuralFraming = -2001320,
         OST_StructuralColumns = -2001330,
@@ -102,8 +101,6 @@ namespace Autodesk.Revit.DB {
         internal string m_name;
         internal BuiltInCategory m_bic = BuiltInCategory.INVALID;
         internal List<Category> m_subs = new List<Category>();
-        internal Color m_lineColor = new Color(0, 0, 0);
-        internal int m_projectionWeight = 1, m_cutWeight = 1;
         internal ElementId m_projectionStyle = ElementId.InvalidElementId, m_cutStyle = ElementId.InvalidElementId;
 
         internal Category(Document doc, ElementId id, string name, BuiltInCategory bic) {
@@ -115,14 +112,9 @@ namespace Autodesk.Revit.DB {
         internal BuiltInCategory BuiltInCategory => m_bic;
         public CategoryNameMap SubCategories => new CategoryNameMap(m_subs);
         public Color LineColor {
-            get => m_lineColor;
-            set { m_doc.CheckModifiable(); m_lineColor = value; }
+            set => m_doc.CheckModifiable();
         }
-        public void SetLineWeight(int lineWeight, GraphicsStyleType type) {
-            m_doc.CheckModifiable();
-            if (lineWeight < 1 || lineWeight > 16) throw new RevitArgumentException("The line weight must be from 1 to 16.");
-            if (type == GraphicsStyleType.Projection) m_projectionWeight = lineWeight; else m_cutWeight = lineWeight;
-        }
+        public void SetLineWeight(int lineWeight, GraphicsStyleType type) => m_doc.CheckModifiable();
         public GraphicsStyle GetGraphicsStyle(GraphicsStyleType type) =>
             m_doc.GetElement(type == GraphicsStyleType.Projection ? m_projectionStyle : m_cutStyle) as GraphicsStyle;
     }
@@ -146,7 +138,7 @@ namespace Autodesk.Revit.DB {
                 (BuiltInCategory.OST_StructuralFraming, "结构框架"), (BuiltInCategory.OST_Lines, "线"),
                 (BuiltInCategory.OST_DetailComponents, "详图项目"), (BuiltInCategory.OST_Dimensions, "尺寸标注"),
                 (BuiltInCategory.OST_TextNotes, "文字注释"), (BuiltInCategory.OST_GenericModelTags, "常规模型标记"),
-                (BuiltInCategory.OST_FloorOpening, "楼板洞口"), (BuiltInCategory.OST_SWallRectOpening, "矩形直墙洞口"),
+                (BuiltInCategory.OST_FloorOpening, "楼板洞口"),
                 (BuiltInCategory.OST_Views, "视图"), (BuiltInCategory.OST_RvtLinks, "RVT 链接"), (BuiltInCategory.OST_IOSModelGroups, "模型组") }) {
                 m_top.Add(new Category(doc, new ElementId((int)bic), name, bic));
             }
@@ -159,9 +151,7 @@ namespace Autodesk.Revit.DB {
             m_doc.CheckModifiable();
             if (parentCategory == null || !m_top.Contains(parentCategory)) throw new RevitArgumentException("The parent is not a top-level category of this document.");
             if (string.IsNullOrEmpty(name) || parentCategory.m_subs.Any(c => c.Name == name)) throw new RevitArgumentException("The subcategory name is empty or already used.");
-            Category sub = new Category(m_doc, new ElementId(m_doc.m_nextId++), name, BuiltInCategory.INVALID) {
-                m_lineColor = parentCategory.m_lineColor, m_projectionWeight = parentCategory.m_projectionWeight, m_cutWeight = parentCategory.m_cutWeight
-            };
+            Category sub = new Category(m_doc, new ElementId(m_doc.m_nextId++), name, BuiltInCategory.INVALID);
             parentCategory.m_subs.Add(sub);
             sub.m_projectionStyle = m_doc.Add(new GraphicsStyle(sub)).Id;
             sub.m_cutStyle = m_doc.Add(new GraphicsStyle(sub)).Id;
@@ -186,7 +176,6 @@ namespace Autodesk.Revit.DB {
             m_owner = owner; m_name = name; m_type = type; m_value = value;
         }
 
-        public bool IsReadOnly => false;
         public double AsDouble() => m_value is double d ? d : 0;
         public string AsString() => m_type == StorageType.String ? (string)m_value : null;
 
@@ -221,7 +210,7 @@ namespace Autodesk.Revit.DB {
 
     public enum TagMode { TM_ADDBY_CATEGORY, TM_ADDBY_MULTICATEGORY, TM_ADDBY_MATERIAL }
     public enum TagOrientation { Horizontal, Vertical, AnyModelDirection }
-    public enum ElementTypeGroup { TextNoteType, FilledRegionType, LinearDimensionType }
+    public enum ElementTypeGroup { TextNoteType }
 
     public class WorksetId {
         internal WorksetId(int id) { IntegerValue = id; }

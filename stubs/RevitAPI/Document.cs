@@ -93,11 +93,8 @@ namespace Autodesk.Revit.DB {
             m_modified = false;
         }
 
-        public ElementId GetDefaultElementTypeId(ElementTypeGroup defaultTypeId) {
-            Type type = defaultTypeId == ElementTypeGroup.TextNoteType ? typeof(TextNoteType)
-                : defaultTypeId == ElementTypeGroup.FilledRegionType ? typeof(FilledRegionType) : null;
-            return Elements.FirstOrDefault(e => type != null && type.IsInstanceOfType(e))?.Id ?? ElementId.InvalidElementId;
-        }
+        public ElementId GetDefaultElementTypeId(ElementTypeGroup defaultTypeId) =>
+            Elements.FirstOrDefault(e => e is TextNoteType)?.Id ?? ElementId.InvalidElementId;
 
         public FailureMessageKey PostFailure(FailureMessage message) {
             if (m_transaction == null) throw new RevitInvalidOperationException("Failures can be posted only in an open transaction.");

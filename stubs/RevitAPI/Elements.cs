@@ -126,22 +126,13 @@ namespace Autodesk.Revit.DB {
     public class LocationPoint : Location {
         private readonly FamilyInstance m_owner;
         internal LocationPoint(FamilyInstance owner) { m_owner = owner; }
-        public XYZ Point {
-            get => m_owner.m_point;
-            set { m_owner.Document.CheckModifiable(); m_owner.m_point = value; }
-        }
+        public XYZ Point => m_owner.m_point;
     }
 
     public class LocationCurve : Location {
         private readonly Element m_owner;
         internal LocationCurve(Element owner) { m_owner = owner; }
-        public Curve Curve {
-            get => (m_owner is Wall w ? w.m_curve : ((CurveElement)m_owner).m_curve).Clone();
-            set {
-                m_owner.Document.CheckModifiable();
-                if (m_owner is Wall w) w.m_curve = value.Clone(); else ((CurveElement)m_owner).m_curve = value.Clone();
-            }
-        }
+        public Curve Curve => (m_owner is Wall w ? w.m_curve : ((CurveElement)m_owner).m_curve).Clone();
     }
 
     public class FamilyInstance : Element {
@@ -182,20 +173,17 @@ namespace Autodesk.Revit.DB {
     }
 
     public class View : Element {
-        internal BoundingBoxXYZ m_cropBox;
         internal Dictionary<ElementId, OverrideGraphicSettings> m_overrides = new Dictionary<ElementId, OverrideGraphicSettings>();
 
         internal View(Document doc, string name) : base(doc, BuiltInCategory.OST_Views, name) { }
 
         public Level GenLevel => m_doc.GetElement(m_levelId) as Level;
-        /// <summary>A fresh copy; until set, the box around the model elements (±100 ft when there are none).</summary>
+        /// <summary>A fresh box around the model elements (±100 ft when there are none).</summary>
         public BoundingBoxXYZ CropBox {
             get {
-                if (m_cropBox != null) return m_cropBox.Copy();
                 BoundingBoxXYZ b = BoundingBoxXYZ.Union(m_doc.Elements.Where(e => !e.ViewSpecific).Select(e => e.Box()));
                 return b ?? new BoundingBoxXYZ { Min = new XYZ(-100, -100, -100), Max = new XYZ(100, 100, 100) };
             }
-            set { m_doc.CheckModifiable(); m_cropBox = value.Copy(); }
         }
         public void SetElementOverrides(ElementId elementId, OverrideGraphicSettings overrideGraphicSettings) {
             m_doc.CheckModifiable();
@@ -439,10 +427,7 @@ namespace Autodesk.Revit.DB {
             document.CheckModifiable();
             return document.Add(new TextNote(Get<TextNoteType>(document, typeId, "text note type"), Get<View>(document, viewId, "view"), position, text));
         }
-        public string Text {
-            get => m_text;
-            set { m_doc.CheckModifiable(); m_text = value; }
-        }
+        public string Text => m_text;
         internal override BoundingBoxXYZ Box() => new BoundingBoxXYZ { Min = m_coord - new XYZ(0.5, 0.5, 0.5), Max = m_coord + new XYZ(0.5, 0.5, 0.5) };
         internal override void Apply(Transform t) => m_coord = t.OfPoint(m_coord);
         internal override XYZ RefPoint() => m_coord;

@@ -98,8 +98,6 @@ namespace Autodesk.Revit.DB {
         }
 
         public TransactionStatus GetStatus() => m_status;
-        public bool HasStarted() => m_status != TransactionStatus.Uninitialized;
-        public bool HasEnded() => m_status == TransactionStatus.Committed || m_status == TransactionStatus.RolledBack;
 
         public void Dispose() {
             if (m_status == TransactionStatus.Started) RollBack();

@@ -56,7 +56,7 @@ namespace Structure_OpeningCommon.DbOpening
         /// </summary>
         public string GetOpeningSize(bool bWithUnit)
         {
-            return m_profile.GetSizeText() + (bWithUnit ? "mm" : string.Empty);
+            return m_profile.GetSizeText();
         }
 
         /// <summary>
@@ -246,7 +246,7 @@ namespace Structure_OpeningCommon.DbOpening
         public override string GetCutSize(bool bWithUnit)
         {
             double cutHeight = (m_profile as OpeningProfileRect).m_cutHeight;
-            return CommonInterface.ToMMText(cutHeight) + (bWithUnit ? "mm" : string.Empty);
+            return CommonInterface.ToMMText(cutHeight);
         }
     }
 

@@ -32,7 +32,7 @@ namespace Structure_OpeningCommon.Opening2D
         /// <returns>GraphicsStyle，失败时为null</returns>
         public Element GetOpening2DLineStyle()
         {
-            // Red, weight 1. GetLineStyle opens its own transaction when none is open.
+            // Red, weight 1. GetLineStyle opens its own transaction.
             return CommonInterface.GetLineStyle(m_doc, LineStyleName, new Color(255, 0, 0), 1);
         }
 

@@ -68,13 +68,13 @@ namespace Structure_OpeningCommon.OpeningDim
         public void SetOpeningDim(EDimItemType type, FamilyInstance inst)
         {
             OpeningXData xData = new OpeningXData();
-            if (inst == null || !xData.ReadOpeningXData(inst))
+            if (!xData.ReadOpeningXData(inst))
             {
                 return;
             }
 
             Parameter param = inst.LookupParameter(DimParamName);
-            if (param == null || param.IsReadOnly)
+            if (param == null)
             {
                 return;
             }
@@ -102,20 +102,12 @@ namespace Structure_OpeningCommon.OpeningDim
         /// <returns>标记，失败时为null</returns>
         public IndependentTag CreateDim(XYZ ptLoc, XYZ ptLocDim, bool bIsDim, FamilyInstance inst)
         {
-            if (inst == null || m_doc.ActiveView == null)
-            {
-                return null;
-            }
-
-            // Without a picked place the tag sits on the opening itself.
-            XYZ ptHead = ptLocDim ?? ptLoc;
-
             Transaction tran = new Transaction(m_doc, "创建洞口标记");
             try
             {
                 tran.Start();
                 IndependentTag tag = IndependentTag.Create(m_doc, m_doc.ActiveView.Id, new Reference(inst), bIsDim,
-                    TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, ptHead);
+                    TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, ptLocDim);
                 if (tran.Commit() != TransactionStatus.Committed)
                 {
                     return null;
@@ -143,12 +135,12 @@ namespace Structure_OpeningCommon.OpeningDim
         {
             View view = cmdData.Application.ActiveUIDocument.ActiveView;
             ElementId textTypeId = GetTextNoteTypeId();
-            if (view == null || textTypeId == ElementId.InvalidElementId || openings == null)
+            if (textTypeId == ElementId.InvalidElementId)
             {
                 return false;
             }
 
-            // Notes lie on the view's level; without one they keep the opening's own height.
+            // Notes lie on the view's level.
             Level level = view.GenLevel;
 
             Transaction tran = new Transaction(m_doc, "洞口文字标注");
@@ -160,7 +152,7 @@ namespace Structure_OpeningCommon.OpeningDim
                 OpeningXData xData = new OpeningXData();
                 foreach (Element opening in openings)
                 {
-                    if (opening == null || !xData.ReadOpeningXData(opening))
+                    if (!xData.ReadOpeningXData(opening))
                     {
                         continue;
                     }
@@ -179,7 +171,7 @@ namespace Structure_OpeningCommon.OpeningDim
                     string text = prefix + GetDimText(xData, eType);
 
                     XYZ pos = xData.m_position;
-                    XYZ ptText = new XYZ(pos.X, pos.Y, level != null ? level.Elevation : pos.Z) + TextOffset;
+                    XYZ ptText = new XYZ(pos.X, pos.Y, level.Elevation) + TextOffset;
                     TextNote note = TextNote.Create(m_doc, view.Id, ptText, text, textTypeId);
 
                     //回写标注UniqueId
@@ -203,18 +195,11 @@ namespace Structure_OpeningCommon.OpeningDim
         }
 
         /// <summary>
-        /// 文字类型：默认类型，否则文档中第一个TextNoteType
+        /// 文字类型：默认类型，没有时为InvalidElementId
         /// </summary>
         private ElementId GetTextNoteTypeId()
         {
-            ElementId typeId = m_doc.GetDefaultElementTypeId(ElementTypeGroup.TextNoteType);
-            if (typeId != null && typeId != ElementId.InvalidElementId && m_doc.GetElement(typeId) is TextNoteType)
-            {
-                return typeId;
-            }
-
-            Element first = new FilteredElementCollector(m_doc).OfClass(typeof(TextNoteType)).FirstElement();
-            return first != null ? first.Id : ElementId.InvalidElementId;
+            return m_doc.GetDefaultElementTypeId(ElementTypeGroup.TextNoteType);
         }
 
         /// <summary>

@@ -58,16 +58,11 @@ namespace Structure_OpeningCommon.ProvideData2TrackDim
         /// <returns>删除成功或无需删除时为true</returns>
         public bool DeleteDimLine(List<string> uids)
         {
-            if (uids == null || uids.Count == 0)
-            {
-                return true;
-            }
-
             // Lines the user already deleted are simply skipped.
             List<ElementId> ids = new List<ElementId>();
             foreach (string uid in uids)
             {
-                Element e = string.IsNullOrEmpty(uid) ? null : m_doc.GetElement(uid);
+                Element e = m_doc.GetElement(uid);
                 if (e != null && !ids.Contains(e.Id))
                 {
                     ids.Add(e.Id);
@@ -132,11 +127,6 @@ namespace Structure_OpeningCommon.ProvideData2TrackDim
         public ReferenceArray GetReference(ref List<string> lstLineUID, List<XYZ> points, XYZ refDirNormalize)
         {
             ReferenceArray references = new ReferenceArray();
-            if (points == null || points.Count == 0 || m_doc.ActiveView == null)
-            {
-                return references;
-            }
-
             List<string> lstNewUID = new List<string>();
             Transaction tran = new Transaction(m_doc, "创建跟踪素线");
             try
@@ -164,11 +154,6 @@ namespace Structure_OpeningCommon.ProvideData2TrackDim
             }
 
             // The ids are handed out only once the lines really exist.
-            if (lstLineUID == null)
-            {
-                lstLineUID = new List<string>();
-            }
-
             lstLineUID.AddRange(lstNewUID);
             return references;
         }
@@ -179,11 +164,6 @@ namespace Structure_OpeningCommon.ProvideData2TrackDim
         /// <param name="data">尺寸线与参照</param>
         public void CreateDim(List<DimData> data)
         {
-            if (data == null || data.Count == 0 || m_doc.ActiveView == null)
-            {
-                return;
-            }
-
             Transaction tran = new Transaction(m_doc, "创建跟踪标注");
             try
             {
@@ -191,8 +171,8 @@ namespace Structure_OpeningCommon.ProvideData2TrackDim
 
                 foreach (DimData d in data)
                 {
-                    // A dimension needs a line and at least two references.
-                    if (d == null || d.m_line == null || d.m_references == null || d.m_references.Size < 2)
+                    // A zero-length dimension line was not made.
+                    if (d.m_line == null)
                     {
                         continue;
                     }

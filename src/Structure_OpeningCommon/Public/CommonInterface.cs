@@ -33,20 +33,19 @@ namespace Structure_OpeningCommon.Public
             {
                 return lines.SubCategories.get_Item(name).GetGraphicsStyle(GraphicsStyleType.Projection);
             }
-            // 已在事务中时直接创建，否则自开事务
-            Transaction tran = doc.IsModifiable ? null : new Transaction(doc, "创建开洞线型");
+            Transaction tran = new Transaction(doc, "创建开洞线型");
             try
             {
-                tran?.Start();
+                tran.Start();
                 Category style = doc.Settings.Categories.NewSubcategory(lines, name);
                 style.LineColor = color;
                 style.SetLineWeight(weight, GraphicsStyleType.Projection);
-                tran?.Commit();
+                tran.Commit();
                 return style.GetGraphicsStyle(GraphicsStyleType.Projection);
             }
             catch (Exception)
             {
-                tran?.RollBack();
+                RollBackIfStarted(tran);
                 return null;
             }
         }

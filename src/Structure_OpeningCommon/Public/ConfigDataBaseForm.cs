@@ -49,30 +49,5 @@ namespace Structure_OpeningCommon.Public
                 StartPosition = FormStartPosition.CenterScreen;
             }
         }
-
-        /// <summary>
-        /// 把窗口位置写入位置文件：已有文件时更新其根节点的X、Y，否则新建
-        /// </summary>
-        /// <param name="xmlPath">位置文件路径</param>
-        protected void SaveFormLocation(string xmlPath)
-        {
-            XmlDocument xmlDoc = new XmlDocument();
-            XmlElement root;
-            if (File.Exists(xmlPath))
-            {
-                xmlDoc.Load(xmlPath);
-                root = xmlDoc.DocumentElement;
-            }
-            else
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(xmlPath));
-                xmlDoc.AppendChild(xmlDoc.CreateXmlDeclaration("1.0", "utf-8", null));
-                root = xmlDoc.CreateElement("ConfigLocation");
-                xmlDoc.AppendChild(root);
-            }
-            root.SetAttribute("X", Location.X.ToString());
-            root.SetAttribute("Y", Location.Y.ToString());
-            xmlDoc.Save(xmlPath);
-        }
     }
 }

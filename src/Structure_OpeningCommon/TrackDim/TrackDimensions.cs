@@ -61,10 +61,6 @@ namespace Structure_OpeningCommon.TrackDim
         public object GetRecentPt(XYZ minBound, XYZ maxBound, double offset, List<BuiltInCategory> cats, int iHoleLocType)
         {
             View view = m_doc.ActiveView;
-            if (view == null || cats == null)
-            {
-                return null;
-            }
 
             // The search segment: the whole line, or only the half towards ptStart.
             XYZ ptSearchA = m_bAxis ? m_ptEnd : m_ptIntersect;
@@ -129,14 +125,9 @@ namespace Structure_OpeningCommon.TrackDim
             Wall wall = elem as Wall;
             if (wall != null)
             {
-                LocationCurve locCurve = wall.Location as LocationCurve;
-                if (locCurve == null || locCurve.Curve == null)
-                {
-                    return segs;
-                }
-
-                XYZ p0 = locCurve.Curve.GetEndPoint(0);
-                XYZ p1 = locCurve.Curve.GetEndPoint(1);
+                Curve curve = ((LocationCurve)wall.Location).Curve;
+                XYZ p0 = curve.GetEndPoint(0);
+                XYZ p1 = curve.GetEndPoint(1);
                 if (bFaces)
                 {
                     XYZ side = wall.Orientation.Normalize() * (wall.Width / 2);
@@ -153,7 +144,7 @@ namespace Structure_OpeningCommon.TrackDim
             }
 
             BoundingBoxXYZ box = elem.get_BoundingBox(view);
-            if (box == null || box.Min == null || box.Max == null)
+            if (box == null)
             {
                 return segs;
             }

@@ -34,7 +34,6 @@ namespace Structure_OpeningCreate.ConfigForm
             this.ColUserName = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.ColCreateDate = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.ColCount = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.btnSelectAll = new System.Windows.Forms.Button();
             this.btnDelete = new System.Windows.Forms.Button();
             this.btnClose = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.dgOpenings)).BeginInit();
@@ -94,24 +93,13 @@ namespace Structure_OpeningCreate.ConfigForm
             this.ColCount.ReadOnly = true;
             this.ColCount.Width = 60;
             // 
-            // btnSelectAll
-            // 
-            this.btnSelectAll.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnSelectAll.Location = new System.Drawing.Point(211, 242);
-            this.btnSelectAll.Name = "btnSelectAll";
-            this.btnSelectAll.Size = new System.Drawing.Size(75, 23);
-            this.btnSelectAll.TabIndex = 1;
-            this.btnSelectAll.Text = "全选";
-            this.btnSelectAll.UseVisualStyleBackColor = true;
-            this.btnSelectAll.Click += new System.EventHandler(this.btnSelectAll_Click);
-            // 
             // btnDelete
             // 
             this.btnDelete.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.btnDelete.Location = new System.Drawing.Point(292, 242);
             this.btnDelete.Name = "btnDelete";
             this.btnDelete.Size = new System.Drawing.Size(75, 23);
-            this.btnDelete.TabIndex = 2;
+            this.btnDelete.TabIndex = 1;
             this.btnDelete.Text = "删除";
             this.btnDelete.UseVisualStyleBackColor = true;
             this.btnDelete.Click += new System.EventHandler(this.btnDelete_Click);
@@ -122,7 +110,7 @@ namespace Structure_OpeningCreate.ConfigForm
             this.btnClose.Location = new System.Drawing.Point(373, 242);
             this.btnClose.Name = "btnClose";
             this.btnClose.Size = new System.Drawing.Size(75, 23);
-            this.btnClose.TabIndex = 3;
+            this.btnClose.TabIndex = 2;
             this.btnClose.Text = "关闭";
             this.btnClose.UseVisualStyleBackColor = true;
             this.btnClose.Click += new System.EventHandler(this.btnClose_Click);
@@ -133,19 +121,16 @@ namespace Structure_OpeningCreate.ConfigForm
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(460, 277);
             this.Controls.Add(this.dgOpenings);
-            this.Controls.Add(this.btnSelectAll);
             this.Controls.Add(this.btnDelete);
             this.Controls.Add(this.btnClose);
-            this.KeyPreview = true;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.MinimumSize = new System.Drawing.Size(300, 200);
             this.Name = "OpeningRemoveForm";
             this.ShowIcon = false;
             this.ShowInTaskbar = false;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "删除开洞";
-            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.OpeningRemoveForm_FormClosed);
-            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.OpeningRemoveForm_KeyDown);
             ((System.ComponentModel.ISupportInitialize)(this.dgOpenings)).EndInit();
             this.ResumeLayout(false);
         }
@@ -158,7 +143,6 @@ namespace Structure_OpeningCreate.ConfigForm
         private System.Windows.Forms.DataGridViewTextBoxColumn ColUserName;
         private System.Windows.Forms.DataGridViewTextBoxColumn ColCreateDate;
         private System.Windows.Forms.DataGridViewTextBoxColumn ColCount;
-        private System.Windows.Forms.Button btnSelectAll;
         private System.Windows.Forms.Button btnDelete;
         private System.Windows.Forms.Button btnClose;
     }

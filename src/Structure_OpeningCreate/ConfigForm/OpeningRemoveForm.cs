@@ -22,19 +22,12 @@ namespace Structure_OpeningCreate.ConfigForm
         /// </summary>
         private List<OpeningData> m_datas;
 
-        /// <summary>
-        /// 窗口位置文件
-        /// </summary>
-        private string strPath;
-
         public OpeningRemoveForm(Document doc, WindowHandle hWndRevit, List<OpeningData> datas)
         {
             m_doc = doc;
             m_hWndRevit = hWndRevit;
             m_datas = datas;
-            strPath = WelviVio.LIB.Product.UserDataLocation + @"\Structure_OpeningCreate\RemoveOpeningFormLocation.xml";
             InitializeComponent();
-            SetFormLocation(strPath);
             dgOpenings.RowHeadersVisible = false;
             FillGrid();
         }
@@ -52,15 +45,6 @@ namespace Structure_OpeningCreate.ConfigForm
                 int index = dgOpenings.Rows.Add(new object[] { false, data.m_strSpeciality, data.m_strUserName,
                     data.m_strCreateData, data.m_ListOpening3D.Count });
                 dgOpenings.Rows[index].Tag = data;
-            }
-        }
-
-        private void btnSelectAll_Click(object sender, EventArgs e)
-        {
-            dgOpenings.EndEdit();
-            foreach (DataGridViewRow row in dgOpenings.Rows)
-            {
-                row.Cells[0].Value = true;
             }
         }
 
@@ -98,22 +82,6 @@ namespace Structure_OpeningCreate.ConfigForm
         private void btnClose_Click(object sender, EventArgs e)
         {
             Close();
-        }
-
-        private void OpeningRemoveForm_KeyDown(object sender, KeyEventArgs e)
-        {
-            if (e.KeyCode == Keys.Escape)
-            {
-                Close();
-            }
-        }
-
-        /// <summary>
-        /// 关闭时保存窗口位置
-        /// </summary>
-        private void OpeningRemoveForm_FormClosed(object sender, FormClosedEventArgs e)
-        {
-            SaveFormLocation(strPath);
         }
     }
 }

@@ -34,16 +34,12 @@ namespace OpeningCreate.Tests
             var walls = Models.Walls(doc);
             string path = Models.List("SELECTION_BOX",
                 Models.Opening("Wall", walls[0].UniqueId, 3000, 0, 1500, "400X300"),
-                Models.Opening("Wall", walls[1].UniqueId, 10000, 3000, 1200, "200"),
+                Models.Opening("Wall", walls[1].UniqueId, 10000, 3000, 1200, "300"),
                 Models.Opening("Wall", walls[1].UniqueId, 10000, 3000, 4500, "300X300"));
             Script script = ChooseList(path)
                 .On<OpeningSelectForm>(f => Script.Click(f, "btnOK"))
                 .Rectangle(-5, -5, 40, 15)
-                .On<OpeningCreateReportForm>(f =>
-                {
-                    Script.Control<TabControl>(f, "tabControlConfigOpening").SelectedIndex = 1;
-                    Script.Click(f, "btnSelect");
-                })
+                .On<OpeningCreateReportForm>(f => Script.Click(f, "btnSelect"))
                 .Message("开洞完成~");
 
             Assert.Equal(Result.Succeeded, Host.Execute(new CmdOpeningCreate(), Host.Data(doc), script));
@@ -68,15 +64,26 @@ namespace OpeningCreate.Tests
             XElement outside = list.Elements("Opening").Last();
             Assert.Equal(("4500", "300", ""), ((string)outside.Attribute("Z"), (string)outside.Attribute("Width"), (string)outside.Attribute("OpeningName")));
 
-            // run again on the written-back list: nothing is offered, nothing is made twice
+            // run again on the written-back list over the whole project: only the entry left over is offered, numbered
+            // after the openings named by the bare specialty (none), and nothing is made twice
             doc.Save();
+            List<string> numbers = null;
             Script again = ChooseList(path)
-                .On<OpeningSelectForm>(f => Script.Click(f, "btnOK"))
-                .Rectangle(-5, -5, 40, 15)
-                .On<OpeningCreateReportForm>(f => Script.Click(f, "btnSelect"))
+                .On<OpeningSelectForm>(f =>
+                {
+                    Script.Control<RadioButton>(f, "rbSelectProject").Checked = true;
+                    Script.Click(f, "btnOK");
+                })
+                .On<OpeningCreateReportForm>(f =>
+                {
+                    numbers = Numbers(f, "dgOpeningData");
+                    Script.Control<TabControl>(f, "tabControlConfigOpening").SelectedIndex = 1;
+                    Script.Click(f, "btnSelect");
+                })
                 .Message("至少选择一个开洞!")
                 .On<OpeningCreateReportForm>(f => Script.Click(f, "btnCancel"));
             Assert.Equal(Result.Cancelled, Host.Execute(new CmdOpeningCreate(), Host.Data(doc), again));
+            Assert.Equal(new[] { "给排水1" }, numbers);
             Assert.Equal(2, Openings(doc).Length);
         }
 
@@ -92,8 +99,11 @@ namespace OpeningCreate.Tests
             Script.Control<DataGridView>(report, grid).Rows.Cast<DataGridViewRow>()
                 .Select(r => ((string)r.Cells[9].Value, (bool)r.Cells[0].Value, r.Cells[0].ReadOnly)).ToList();
 
+        private static List<string> Numbers(Form report, string grid) =>
+            Script.Control<DataGridView>(report, grid).Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[2].Value).ToList();
+
         [Fact]
-        public void ReportSortsByHostWorksetAndHostTypeAndLocksNarrowSlabOpenings()
+        public void ReportSortsByHostWorksetAndHostTypeAndLocksNarrowWallOpenings()
         {
             Document doc = Models.Sample();
             IList<WorksetId> worksets = doc.MakeWorkshared("结构", "建筑");
@@ -111,28 +121,35 @@ namespace OpeningCreate.Tests
             string floor = Models.Floor(doc).UniqueId;
             string path = Models.List("WHOLE_PROJECT",
                 Models.Opening("Wall", Models.Walls(doc)[0].UniqueId, 3000, 0, 1500, "400X300"),
+                Models.Opening("Wall", Models.Walls(doc)[0].UniqueId, 6000, 0, 1500, "200X250"),
                 Models.Opening("Wall", other.UniqueId, 2000, 1524, 1500, "500X300"),
                 Models.Opening("StructPanel", floor, 3000, 3000, 2925, "400X300"),
                 Models.Opening("StructPanel", floor, 6000, 3000, 2925, "200X250"),
                 Models.Opening("StructPanel", "missing", 7000, 3000, 2925, "700X300"));
-            List<(string, bool, bool)> slab = null, slabAt200 = null, walls = null;
+            List<(string, bool, bool)> slab = null, walls = null, wallsAt200 = null;
+            List<string> slabNumbers = null, wallNumbers = null;
             Script script = Report(ChooseList(path).On<OpeningSelectForm>(f => Script.Click(f, "btnOK")), f =>
             {
-                slab = Rows(f, "dgOpeningData");
-                walls = Rows(f, "dgNoOpeningData");
+                walls = Rows(f, "dgOpeningData");
+                slab = Rows(f, "dgNoOpeningData");
+                wallNumbers = Numbers(f, "dgOpeningData");
+                slabNumbers = Numbers(f, "dgNoOpeningData");
                 TextBox threshold = Script.Control<TextBox>(f, "tbMergContext");
                 threshold.Text = "200";
                 typeof(Control).GetMethod("OnLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(threshold, new object[] { EventArgs.Empty });
-                slabAt200 = Rows(f, "dgOpeningData");
+                wallsAt200 = Rows(f, "dgOpeningData");
             });
 
             Assert.Equal(Result.Cancelled, Host.Execute(new CmdOpeningCreate(), Host.Data(doc), script));
 
-            // hosts found on the active workset can be ticked; others are shown locked
-            Assert.Equal(new[] { ("400X300", true, false), ("500X300", false, true) }, walls);
-            // slab openings: the width threshold (300 mm) decides, a missing host stays locked
-            Assert.Equal(new[] { ("400X300", true, false), ("200X250", false, true), ("700X300", false, true) }, slab);
-            Assert.Equal(new[] { ("400X300", true, false), ("200X250", true, false), ("700X300", false, true) }, slabAt200);
+            // wall openings on the structure tab: the width threshold (300 mm) decides, a host on another workset stays locked
+            Assert.Equal(new[] { ("400X300", true, false), ("200X250", false, true), ("500X300", false, true) }, walls);
+            Assert.Equal(new[] { ("400X300", true, false), ("200X250", true, false), ("500X300", false, true) }, wallsAt200);
+            // slab openings on the other tab: no threshold, a missing host stays locked
+            Assert.Equal(new[] { ("400X300", true, false), ("200X250", true, false), ("700X300", false, true) }, slab);
+            // the locked rows go on numbering after the tickable ones of their grid
+            Assert.Equal(new[] { "给排水1", "给排水2", "给排水3" }, slabNumbers);
+            Assert.Equal(new[] { "给排水1", "给排水2", "给排水3" }, wallNumbers);
             // the previews were rolled back
             Assert.Empty(new FilteredElementCollector(doc).OfClass(typeof(Group)));
         }
@@ -160,7 +177,7 @@ namespace OpeningCreate.Tests
                     // dragged from right to left: the corners come reversed
                     script.Rectangle(rectangle[0], rectangle[1], rectangle[2], rectangle[3]);
                 }
-                Report(script, f => sizes = Rows(f, "dgNoOpeningData").Select(r => r.size).ToList());
+                Report(script, f => sizes = Rows(f, "dgOpeningData").Select(r => r.size).ToList());
                 Assert.Equal(Result.Cancelled, Host.Execute(new CmdOpeningCreate(), Host.Data(doc), script));
                 return sizes;
             }
@@ -182,7 +199,7 @@ namespace OpeningCreate.Tests
             doc.Save();
             List<string> rows = null;
             Script script = Report(ChooseList(path).On<OpeningSelectForm>(f => Script.Click(f, "btnOK"))
-                .Message("当前工作集为非编辑状态，请设置为编辑状态"), f => rows = Rows(f, "dgNoOpeningData").Select(r => r.size).ToList());
+                .Message("当前工作集为非编辑状态，请设置为编辑状态"), f => rows = Rows(f, "dgOpeningData").Select(r => r.size).ToList());
             Assert.Equal(Result.Cancelled, Host.Execute(new CmdOpeningCreate(), Host.Data(doc), script));
             Assert.Empty(rows);
 

@@ -111,6 +111,10 @@ namespace OpeningCreate.Tests
 
             Assert.Equal(new[] { true, true, false, false }, made.Select(group.Equals));
             Assert.False(group.Equals(new OpeningData()));
+            // the 李工 group has the same date: the two sort as equal, as a group does with itself
+            OpeningData other = new OpeningData();
+            other.OpeningDataIni(made[2]);
+            Assert.Equal((0, 0), (group.CompareTo(other), group.CompareTo(group)));
         }
 
         [Fact]

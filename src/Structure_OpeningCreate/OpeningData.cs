@@ -235,15 +235,16 @@ namespace Structure_OpeningCreate
                 return (-1);
             }
             DateTime otherTime = System.Convert.ToDateTime(other.m_strCreateData);
-            // This sorts newest first. An earlier or equal date returns 1, so it never returns 0.
-            if (myTime.CompareTo(otherTime) <= 0)
+            // This sorts newest first. An earlier date returns 1, a later one -1 and an equal one 0.
+            if (myTime.CompareTo(otherTime) < 0)
             {
                 return (1);
             }
-            else
+            else if (myTime.CompareTo(otherTime) > 0)
             {
                 return (-1);
             }
+            return (0);
         }
     }
 }

@@ -132,7 +132,7 @@ namespace Structure_OpeningCreate.Cmd {
                 }
                 // The select mode is read from the first imported opening, so the import must
                 // yield at least one entry. On an empty list ElementAt throws and the outer catch
-                // ends the command.
+                // ends the command as failed, with the error as its message.
                 OpeningSelectForm frmOpeningSelect = new(m_lstDataOriginalOpening.ElementAt(0).m_strSelectModel);
                 frmOpeningSelect.ShowDialog();
                 if (frmOpeningSelect.DialogResult == DialogResult.OK) {
@@ -153,8 +153,12 @@ namespace Structure_OpeningCreate.Cmd {
                         return Result.Cancelled;
                     }
                 }
-            } catch {
-
+            } catch (Autodesk.Revit.Exceptions.OperationCanceledException) {
+                // Esc during the box pick cancels the command, as the dialogs' cancel does.
+                return Result.Cancelled;
+            } catch (Exception ex) {
+                messages = ex.Message;
+                return Result.Failed;
             } finally {
                 // Removing a new delegate works because delegate equality compares target and
                 // method. This detaches the same msgkit handler that was added above, even after
@@ -402,14 +406,14 @@ namespace Structure_OpeningCreate.Cmd {
                                     e2 = doc.GetElement(dbOpeningData.m_strHostUniqueId);
                                 }
                             }
-                            string str = "处理洞口失败：被开洞构件Uniqueid:" + strExceptionMessage + "\t\t\t\t\t\t\t\t\t主体构件Uniqueid:" + strExceptionModelMessage;
+                            string str = strExceptionMessage + "\t\t\t\t\t\t\t\t\t" + strExceptionModelMessage;
                             try {
                                 // If either element was not found, the Id access throws and the
                                 // message falls back to the UniqueIds only.
                                 str += $"\t\t\t\t被开洞构件ID:{e1.Id}\t\t\t\t主体构件ID:{e2.Id}";
                             }
                             catch (Exception) {
-                                str = "处理洞口失败：被开洞构件Uniqueid:" + strExceptionMessage + "\t\t\t\t\t\t\t\t\t主体构件Uniqueid:" + strExceptionModelMessage;
+                                str = strExceptionMessage + "\t\t\t\t\t\t\t\t\t" + strExceptionModelMessage;
                             }
                             ExceptionLog.WriteLog(str, false);
                             ExceptionLog.CloseLogFile();
@@ -465,6 +469,7 @@ namespace Structure_OpeningCreate.Cmd {
                 }
                 catch {
                     transMultiFit.RollBack();
+                    progressBarForm.Dispose();
                     ExceptionLog.CloseLogFile();
                     return false;
                 }

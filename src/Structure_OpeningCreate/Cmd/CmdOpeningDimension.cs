@@ -119,6 +119,7 @@ namespace Structure_OpeningCreate.Cmd
             if (this.lineStyle == null || this.linePatternEle == null || this.filledRegionType == null)
             {
                 // Without all three styles no outline can be drawn, so the command stops here.
+                mainForm.Close();
                 return Result.Succeeded;
             }
 
@@ -134,6 +135,7 @@ namespace Structure_OpeningCreate.Cmd
             //变量：
             EDimItemType eDimType1 = EDimItemType.None;
             EDimItemType eDimType2 = EDimItemType.None;
+            Result result = Result.Succeeded;
 
             // Every per-step Transaction below falls inside this group, and Assimilate merges them
             // into one undo entry.
@@ -227,8 +229,15 @@ namespace Structure_OpeningCreate.Cmd
                             RevitVersionFuncs.SetSelection(this.uidoc.Selection, list);
                             this.uidoc.RefreshActiveView();
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            // Esc ends the picks; any other error is logged and reported as a failure.
+                            if (!(ex is Autodesk.Revit.Exceptions.OperationCanceledException))
+                            {
+                                ExceptionLog.WriteLog(ex.Message, true);
+                                message = ex.Message;
+                                result = Result.Failed;
+                            }
                             break;
                         }
                     }
@@ -248,7 +257,7 @@ namespace Structure_OpeningCreate.Cmd
                 }
             }
 
-            return Result.Succeeded;
+            return result;
         }
 
         /// <summary>
@@ -423,6 +432,8 @@ namespace Structure_OpeningCreate.Cmd
                                     {
                                         continue;
                                     }
+
+                                    ptEnd = new XYZ(ptEnd.X, ptEnd.Y, ptStart.Z);
 
                                     if (ptEnd.DistanceTo(ptStart) < 0.0001)
                                     {

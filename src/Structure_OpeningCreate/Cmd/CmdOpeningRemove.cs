@@ -38,8 +38,8 @@ namespace Structure_OpeningCreate.Cmd
             GetActiveWorkSetId();
 
             List<OpeningData> datas = new List<OpeningData>();
-            // Any exception is swallowed and the entries gathered before it are returned, so a
-            // failure may look like no requests at all.
+            // Any exception is passed on to Execute, which reports it, rather than returning the
+            // entries gathered before it.
             try
             {
                 FilteredElementCollector collector = new FilteredElementCollector(m_Document);
@@ -56,7 +56,7 @@ namespace Structure_OpeningCreate.Cmd
             }
             catch (Exception e)
             {
-                // ignored
+                throw;
             }
 
             return datas;
@@ -130,12 +130,12 @@ namespace Structure_OpeningCreate.Cmd
                 OpeningRemoveForm form = new OpeningRemoveForm(m_Document, m_HWndRevit, m_OpeningDatas);
                 form.ShowDialog();
             }
-            catch
+            catch (Exception ex)
             {
-                // ignored
+                messages = ex.Message;
+                return Result.Failed;
             }
 
-            // Succeeded is returned even when an exception was swallowed above.
             return Result.Succeeded;
         }
     }

@@ -296,10 +296,10 @@ namespace Structure_OpeningCreate.ConfigForm
             // The tab name only picks the grid: exactly "开洞未合并结果" selects dgOpeningData, and
             // anything else selects dgNoOpeningData. The Woring lists are passed with true, so
             // their rows may be ticked.
-            SetOpeningData2DataGridView(m_lstWoringStruOpening, "开洞无碰撞结果", true);
-            SetOpeningData2DataGridView(m_lstNoWoringStruOpening, "开洞无碰撞结果", false);
-            SetOpeningData2DataGridView(m_lstWoringBldOpening, "开洞未合并结果", true);
-            SetOpeningData2DataGridView(m_lstNoWoringBldOpening, "开洞未合并结果", false);
+            SetOpeningData2DataGridView(m_lstWoringStruOpening, "开洞未合并结果", true);
+            SetOpeningData2DataGridView(m_lstNoWoringStruOpening, "开洞未合并结果", false);
+            SetOpeningData2DataGridView(m_lstWoringBldOpening, "开洞无碰撞结果", true);
+            SetOpeningData2DataGridView(m_lstNoWoringBldOpening, "开洞无碰撞结果", false);
         }
 
         /// <summary>
@@ -310,8 +310,9 @@ namespace Structure_OpeningCreate.ConfigForm
         /// <param name="bIsAllowCheck"></param>
         public void SetOpeningData2DataGridView(LinkedList<DbOpeningBase> lstDbOpening, string strTabName, bool bIsAllowCheck)
         {
-            // Numbering continues after the openings of this specialty already counted in the
-            // document. With 5 there, the first row gets the specialty text followed by 6.
+            // Numbering continues after the openings named by the specialty text that the
+            // document already holds, and after the rows already in the grid. With 5 counted and
+            // an empty grid, the first row gets the specialty text followed by 6.
             int tempNum = OpeningRegistry.OpeningNameCounter.CountOpenings(m_uiDoc.Document, m_strOpeningSpecialty) + 1;
             DataGridView dgResult;
             if (strTabName == "开洞未合并结果")
@@ -322,6 +323,7 @@ namespace Structure_OpeningCreate.ConfigForm
             {
                 dgResult = dgNoOpeningData;
             }
+            tempNum += dgResult.RowCount;
             // Turning on AllowUserToAddRows adds the placeholder row that the order value and the
             // RowCount - 2 indexing below depend on. It is turned off again at the end of the
             // method.

@@ -120,7 +120,7 @@ namespace Structure_OpeningCreate.ConfigForm
                 {
                     XmlReaderSettings settings = new XmlReaderSettings();
                     settings.IgnoreComments = true;
-                    XmlReader reader = XmlReader.Create(UserLocationData, settings);
+                    using XmlReader reader = XmlReader.Create(UserLocationData, settings);
 
                     doc.Load(reader);
                     XmlNode nType = doc.SelectSingleNode(StringTable.StringTable.GetToString(408));
@@ -355,9 +355,10 @@ namespace Structure_OpeningCreate.ConfigForm
                     bflag = true;
                     XmlReaderSettings settings = new XmlReaderSettings();
                     settings.IgnoreComments = true;
-                    reader = XmlReader.Create(UserLocationData, settings);
-
-                    xmlDoc.Load(reader);
+                    using (reader = XmlReader.Create(UserLocationData, settings))
+                    {
+                        xmlDoc.Load(reader);
+                    }
                     root = xmlDoc.DocumentElement;
                 }
                 else
@@ -411,8 +412,8 @@ namespace Structure_OpeningCreate.ConfigForm
                     root.SetAttribute(StringTable.StringTable.GetToString(3176), StringTable.StringTable.GetToString(3240));
                 }
 
-                // The reader only exists when the file was loaded. It must be closed before Save
-                // can write to the same path.
+                // The reader only exists when the file was loaded, and it is already closed once
+                // loaded, so Save can write to the same path.
                 if (bflag)
                 {
                     reader.Close();

@@ -4,7 +4,6 @@ namespace Structure_OpeningCreate.Cmd
     using System.Collections.Generic;
     using System.Diagnostics;
     using System.Linq;
-    using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
     using System.Windows.Forms;
     using Assist;
@@ -67,7 +66,6 @@ namespace Structure_OpeningCreate.Cmd
         /// <param name="message"></param>
         /// <param name="elements"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
             this.uidoc = commandData.Application.ActiveUIDocument;
@@ -101,10 +99,10 @@ namespace Structure_OpeningCreate.Cmd
             mainForm.Show(hwndHost);
 
             //主窗口获取焦点
-            int m_WM_SETFOCUS = 7;
+            int WM_SETFOCUS = 7;
             // 7 is the Win32 WM_SETFOCUS message. It returns focus to the Revit window so the next
             // pick works without an extra click.
-            SendMessage(hwndHost.Handle, m_WM_SETFOCUS, IntPtr.Zero, IntPtr.Zero);
+            SendMessage(hwndHost.Handle, WM_SETFOCUS, IntPtr.Zero, IntPtr.Zero);
 
             //控制参数
             double dLevelElev = this.GetLevel();
@@ -133,8 +131,8 @@ namespace Structure_OpeningCreate.Cmd
             OpeningXData odXData = new OpeningXData();
 
             //变量：
-            EDimItemType eDimType1 = EDimItemType.None;
-            EDimItemType eDimType2 = EDimItemType.None;
+            EDimItemType eCircleDimType = EDimItemType.None;
+            EDimItemType eRectDimType = EDimItemType.None;
             Result result = Result.Succeeded;
 
             // Every per-step Transaction below falls inside this group, and Assimilate merges them
@@ -151,8 +149,8 @@ namespace Structure_OpeningCreate.Cmd
                     while (true)
                     {
                         //变量
-                        eDimType1 = EDimItemType.None;
-                        eDimType2 = EDimItemType.None;
+                        eCircleDimType = EDimItemType.None;
+                        eRectDimType = EDimItemType.None;
 
                         // Any exception in a pass ends the whole loop. Work committed in earlier
                         // passes and earlier in this pass is kept.
@@ -162,8 +160,7 @@ namespace Structure_OpeningCreate.Cmd
                             List<FamilyInstance> selOpenings =
                                 curSel.PickElementsByRectangle(rectSelFilter, StringTable.StringTable.GetString(4868))
                                     .Cast<FamilyInstance>()
-                                    .
-                                    ToList<FamilyInstance>();
+                                    .ToList();
 
                             //写开洞单位设备高程(开洞无数据需要转化)
                             //写开洞单位选中与否标志
@@ -198,7 +195,7 @@ namespace Structure_OpeningCreate.Cmd
                             else
                             {
                                 //所选标注类型
-                                mainForm.GetDimSelected(ref eDimType2, ref eDimType1);
+                                mainForm.GetDimSelected(ref eRectDimType, ref eCircleDimType);
 
                                 //标注简称
                                 string dimPrefix = mainForm.GetDimPrefix();
@@ -211,10 +208,10 @@ namespace Structure_OpeningCreate.Cmd
                                 }
 
                                 //写标注信息
-                                List<Autodesk.Revit.DB.Element> familyInsts = selOpenings.Cast<Autodesk.Revit.DB.Element>().ToList();
+                                List<Element> familyInsts = selOpenings.Cast<Element>().ToList();
                                 // When the table step fails, no tracking dimensions are made for
                                 // this selection.
-                                if (opDim.DimOpeningTable(commandData, familyInsts, dimPrefix, eDimType2, eDimType1) == false)
+                                if (opDim.DimOpeningTable(commandData, familyInsts, dimPrefix, eRectDimType, eCircleDimType) == false)
                                 {
                                     continue;
                                 }
@@ -269,7 +266,6 @@ namespace Structure_OpeningCreate.Cmd
         /// <param name="refDir"></param>
         /// <param name="dLevelElev"></param>
         /// <param name="iHoleLocType">定位方式</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void CreateOpeningTrackDim(List<FamilyInstance> openings, OpeningXData odXData, OpeningDim opDim, XYZ refDir, double dLevelElev, int iHoleLocType)
         {
             foreach (FamilyInstance familyInst in openings)
@@ -317,7 +313,7 @@ namespace Structure_OpeningCreate.Cmd
                             XYZ ptFlagNormalize = XYZ.Zero;
                             List<string> lstLineUID = new List<string>();
                             List<XYZ> lstPoints = new List<XYZ>();
-                            Line line3 = null;
+                            Line dimLine = null;
                             List<DimData> lstDimData = new List<DimData>();
 
                             if (ele is Floor)
@@ -359,7 +355,7 @@ namespace Structure_OpeningCreate.Cmd
 
                                     // Offset 0: the dimension runs from the found edge to the
                                     // insertion point itself.
-                                    line3 = tDimData.CreateDimLine(ptFlagNormalize, refDirNormalize, ptEnd, ptStart, 0);
+                                    dimLine = tDimData.CreateDimLine(ptFlagNormalize, refDirNormalize, ptEnd, ptStart, 0);
 
                                     lstPoints.Add(ptEnd);
                                     lstPoints.Add(ptStart);
@@ -370,7 +366,7 @@ namespace Structure_OpeningCreate.Cmd
                                         continue;
                                     }
 
-                                    DimData tDData = new DimData(line3, references);
+                                    DimData tDData = new DimData(dimLine, references);
                                     lstDimData.Add(tDData);
                                 }
                                 else //圆形
@@ -407,7 +403,7 @@ namespace Structure_OpeningCreate.Cmd
                                     // References go to both edges at ±width/2 along the measuring
                                     // direction, plus the found point. With width 2 ft they sit 1
                                     // ft either side of the centre.
-                                    line3 = tDimData.CreateDimLine(ptFlagNormalize, refDirNormalize, ptEnd, ptStart, width / 2);
+                                    dimLine = tDimData.CreateDimLine(ptFlagNormalize, refDirNormalize, ptEnd, ptStart, width / 2);
 
                                     lstPoints.Add(ptEnd);
                                     lstPoints.Add(ptStart + ptFlagNormalize.Negate() * width / 2);
@@ -421,7 +417,7 @@ namespace Structure_OpeningCreate.Cmd
                                         continue;
                                     }
 
-                                    DimData tDData = new DimData(line3, references);
+                                    DimData tDData = new DimData(dimLine, references);
                                     lstDimData.Add(tDData);
 
                                     //第二条标注线
@@ -453,7 +449,7 @@ namespace Structure_OpeningCreate.Cmd
 
                                     // The second line measures to the edges at ±h/2 across the
                                     // first direction.
-                                    line3 = tDimData.CreateDimLine(ptFlagNormalize, refDirNormalize, ptEnd, ptStart, h / 2);
+                                    dimLine = tDimData.CreateDimLine(ptFlagNormalize, refDirNormalize, ptEnd, ptStart, h / 2);
 
                                     // Only the points reset. lstLineUID keeps growing through ref,
                                     // so line IDs from both lines are stored together.
@@ -468,7 +464,7 @@ namespace Structure_OpeningCreate.Cmd
                                         continue;
                                     }
 
-                                    tDData = new DimData(line3, references);
+                                    tDData = new DimData(dimLine, references);
                                     lstDimData.Add(tDData);
                                 }
                             }
@@ -509,13 +505,13 @@ namespace Structure_OpeningCreate.Cmd
                                     // Rectangular wall openings are measured from the insertion
                                     // point. Other profiles are measured from both edges at
                                     // ±width/2.
-                                    line3 = tDimData.CreateDimLine(ptFlagNormalize, refDirNormalize, ptEnd, ptStart, 0);
+                                    dimLine = tDimData.CreateDimLine(ptFlagNormalize, refDirNormalize, ptEnd, ptStart, 0);
                                     lstPoints.Add(ptEnd);
                                     lstPoints.Add(ptStart);
                                 }
                                 else
                                 {
-                                    line3 = tDimData.CreateDimLine(ptFlagNormalize, refDirNormalize, ptEnd, ptStart, width / 2);
+                                    dimLine = tDimData.CreateDimLine(ptFlagNormalize, refDirNormalize, ptEnd, ptStart, width / 2);
                                     lstPoints.Add(ptEnd);
                                     lstPoints.Add(ptStart + ptFlagNormalize.Negate() * width / 2);
                                     lstPoints.Add(ptStart + ptFlagNormalize * width / 2);
@@ -527,7 +523,7 @@ namespace Structure_OpeningCreate.Cmd
                                     continue;
                                 }
 
-                                DimData tDData = new DimData(line3, references);
+                                DimData tDData = new DimData(dimLine, references);
                                 lstDimData.Add(tDData);
                                 #endregion
                             }
@@ -562,7 +558,6 @@ namespace Structure_OpeningCreate.Cmd
         /// <param name="refDir"></param>
         /// <param name="ptFlagNormalize"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private XYZ SetDimDir(XYZ refDir, XYZ ptFlagNormalize)
         {
             // A null input gives null, and the caller then skips the opening.
@@ -594,7 +589,6 @@ namespace Structure_OpeningCreate.Cmd
         /// <param name="bAxis"></param>
         /// <param name="iHoleLocType">定位方式</param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private bool GetRecentPoint(BoundingBoxXYZ bound, XYZ dir, XYZ ptIntersect, out XYZ refPoint, string hostId, bool bAxis, int iHoleLocType)
         {
             XYZ minBound = bound.Min;
@@ -632,7 +626,6 @@ namespace Structure_OpeningCreate.Cmd
         /// <param name="opDim"></param>
         /// <param name="mainForm"></param>
         /// <param name="refDir">参考方向</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void OpeningDim(List<FamilyInstance> openings, double dLevelElev, OpeningXData odXData, OpeningDim opDim, OpeningSignMainForm mainForm, out XYZ refDir)
         {
             // One selected opening lets the user place its tag by picking a point. With several,
@@ -733,29 +726,28 @@ namespace Structure_OpeningCreate.Cmd
         /// <param name="mainForm"></param>
         /// <param name="openType"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private bool SetDimFamInst(FamilyInstance familyInst, OpeningSignMainForm mainForm, int openType)
         {
-            EDimItemType eDimType1 = EDimItemType.None;
-            EDimItemType eDimType2 = EDimItemType.None;
-            mainForm.GetDimSelected(ref eDimType2, ref eDimType1);
+            EDimItemType eCircleDimType = EDimItemType.None;
+            EDimItemType eRectDimType = EDimItemType.None;
+            mainForm.GetDimSelected(ref eRectDimType, ref eCircleDimType);
 
             // Both dimension types must be chosen in the form, or no tag is made.
-            if (eDimType1 == EDimItemType.None || eDimType2 == EDimItemType.None)
+            if (eCircleDimType == EDimItemType.None || eRectDimType == EDimItemType.None)
             {
                 return false;
             }
 
             EDimItemType eDimItemType = EDimItemType.None;
-            // Rectangular profiles (0) use the second type and all others the first.
-            // DimOpeningTable receives them in the same order.
+            // Rectangular profiles (0) use the rectangle type and all others the circle type, as
+            // in DimOpeningTable.
             if (openType == 0)//矩形
             {
-                eDimItemType = eDimType2;
+                eDimItemType = eRectDimType;
             }
             else
             {
-                eDimItemType = eDimType1;
+                eDimItemType = eCircleDimType;
             }
 
             //设置标注
@@ -770,9 +762,8 @@ namespace Structure_OpeningCreate.Cmd
         /// </summary>
         /// <param name="inst"></param>
         /// <param name="odXData"></param>
-        /// <param name="levelA"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void CreateOpening(Element inst, OpeningXData odXData, double levelA)
+        /// <param name="dLevelElev"></param>
+        private void CreateOpening(Element inst, OpeningXData odXData, double dLevelElev)
         {
             odXData.ReadOpeningXData(inst);
             // A non-empty stored outline ID means the outline already exists, so the opening is
@@ -804,7 +795,7 @@ namespace Structure_OpeningCreate.Cmd
                 curveLoopHeight = dDimOffset;
             }
             
-            origin = new XYZ(origin.X, origin.Y, levelA); //插入点的高程等于所在视图的楼层高度
+            origin = new XYZ(origin.X, origin.Y, dLevelElev); //插入点的高程等于所在视图的楼层高度
 
             //生成CurveLoop数据            
             //左上角
@@ -867,7 +858,6 @@ namespace Structure_OpeningCreate.Cmd
         ///   获得数据中为楼层高程，Revit中体现为"底部高度"
         /// </summary>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private double GetLevel()
         {
             //获取视图上的标高
@@ -876,7 +866,6 @@ namespace Structure_OpeningCreate.Cmd
             return dLevelElev;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static Dictionary<Element, bool> GetOpenings()
         {
             // Read by MassSelectionFilter. It holds whatever the main form or SetOpenings last
@@ -884,7 +873,6 @@ namespace Structure_OpeningCreate.Cmd
             return dicOpenings;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetOpenings(Dictionary<Element, bool> lstElem)
         {
             dicOpenings = lstElem;

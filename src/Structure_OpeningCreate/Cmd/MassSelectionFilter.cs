@@ -1,6 +1,5 @@
 namespace Structure_OpeningCreate.Cmd
 {
-    using System.Runtime.CompilerServices;
     using Autodesk.Revit.DB;
     using Autodesk.Revit.UI.Selection;
     using Structure_OpeningCommon.OpeningEX;
@@ -11,7 +10,6 @@ namespace Structure_OpeningCreate.Cmd
     /// </summary>
     public class MassSelectionFilter : ISelectionFilter
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool AllowElement(Element element)
         {
             if (OpeningXData.IsIncludeSchema(element))
@@ -30,7 +28,6 @@ namespace Structure_OpeningCreate.Cmd
             return false;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool AllowReference(Reference reference, XYZ position)
         {
             // References are always rejected, so only whole elements can be picked.

@@ -39,7 +39,7 @@ namespace Structure_OpeningCreate.Cmd {
         /// <summary>
         /// 当前激活文档
         /// </summary>
-        private Document m_uiDoc;
+        private Document m_doc;
 
         /// <summary>
         /// 开洞系统导入导出管理类
@@ -97,7 +97,7 @@ namespace Structure_OpeningCreate.Cmd {
         public Result Execute(ExternalCommandData cmdData, ref string messages, ElementSet elements) {
             //获取Revit外部数据
             UIDocument uiDoc = cmdData.Application.ActiveUIDocument;
-            m_uiDoc = uiDoc.Document;
+            m_doc = uiDoc.Document;
             m_ECDatas = cmdData;
             WelviVio.LIB.HideWarningAndErroringKit msgkit = new WelviVio.LIB.HideWarningAndErroringKit(
                 new List<string> { "开洞操作失效", "删除重复洞口", "取消洞口修改", "创建部分洞口失败", "无选择边界集，请退出重试" },
@@ -112,7 +112,7 @@ namespace Structure_OpeningCreate.Cmd {
                 }
                 //按世界坐标系 获取当前项目所有的楼层 由小到大排序
                 List<Level> lstLevel = TopologySearch.LoopSearch.Common
-                    .GetSortLevels(m_uiDoc, double.MinValue, double.MaxValue);
+                    .GetSortLevels(m_doc, double.MinValue, double.MaxValue);
                 // If no levels are returned, the static level list keeps whatever an earlier run
                 // stored.
                 if (lstLevel != null) {
@@ -204,11 +204,9 @@ namespace Structure_OpeningCreate.Cmd {
                         .PickBox(PickBoxStyle.Crossing, "请框选要预览的洞口范围");
                 }
 
-                double xMax = 0, yMax = 0, xMin = 0, yMin = 0;
-
                 // PickBox corners follow the drag direction. Dragging right to left can give Max.X
                 // = 10 and Min.X = 20, which becomes xMin 10 and xMax 20.
-                CorrectBoxRange(out xMax, out yMax, out xMin, out yMin);
+                CorrectBoxRange(out double xMax, out double yMax, out double xMin, out double yMin);
 
                 foreach (DbOpeningBase dbOpening in lstAllOriginalOpening) {
                     //直接判断洞口的中心点是否在指定范围，如果在添加该洞口
@@ -223,11 +221,11 @@ namespace Structure_OpeningCreate.Cmd {
             else if (frmOpeningSelect.IsSelectLevel) {
                 //按楼层模式处理从当前视图获取边界集
                 var viewCropB = cmdData.Application.ActiveUIDocument.Document.ActiveView.CropBox;
-                const double corDouBleValue = 1e6;
-                double xMax = corDouBleValue;
-                double yMax = corDouBleValue;
-                double xMin = -corDouBleValue;
-                double yMin = -corDouBleValue;
+                const double farBound = 1e6;
+                double xMax = farBound;
+                double yMax = farBound;
+                double xMin = -farBound;
+                double yMin = -farBound;
                 // X and Y are set to ±1e6 ft (about 304,800 m), so in level mode only the Z band
                 // between this level and the next decides.
                 viewCropB.Max = new XYZ(xMax, yMax, 0);
@@ -257,27 +255,22 @@ namespace Structure_OpeningCreate.Cmd {
             out double outxMin, out double outyMin) {
             // The box from PickBox may have Min greater than Max on either axis. This method
             // returns them ordered.
-            double xMax, yMax, xMin, yMin;
             if (m_pickBoxOpening.Max.X > m_pickBoxOpening.Min.X) {
-                xMax = m_pickBoxOpening.Max.X;
-                xMin = m_pickBoxOpening.Min.X;
+                outxMax = m_pickBoxOpening.Max.X;
+                outxMin = m_pickBoxOpening.Min.X;
             }
             else {
-                xMin = m_pickBoxOpening.Max.X;
-                xMax = m_pickBoxOpening.Min.X;
+                outxMin = m_pickBoxOpening.Max.X;
+                outxMax = m_pickBoxOpening.Min.X;
             }
             if (m_pickBoxOpening.Max.Y > m_pickBoxOpening.Min.Y) {
-                yMax = m_pickBoxOpening.Max.Y;
-                yMin = m_pickBoxOpening.Min.Y;
+                outyMax = m_pickBoxOpening.Max.Y;
+                outyMin = m_pickBoxOpening.Min.Y;
             }
             else {
-                yMin = m_pickBoxOpening.Max.Y;
-                yMax = m_pickBoxOpening.Min.Y;
+                outyMin = m_pickBoxOpening.Max.Y;
+                outyMax = m_pickBoxOpening.Min.Y;
             }
-            outxMax = xMax;
-            outyMax = yMax;
-            outxMin = xMin;
-            outyMin = yMin;
         }
 
         /// <summary>
@@ -359,9 +352,9 @@ namespace Structure_OpeningCreate.Cmd {
                 };
 
             progressBarForm.Show(m_HWndRevit);
-            ViewScene viewScene = new ViewScene { m_viewOpening2D = m_uiDoc.ActiveView };
+            ViewScene viewScene = new ViewScene { m_viewOpening2D = m_doc.ActiveView };
             //创建开洞模型并装入洞口点集合
-            using (TransactionGroup transGroupCreateOpening = new TransactionGroup(m_uiDoc)) {
+            using (TransactionGroup transGroupCreateOpening = new TransactionGroup(m_doc)) {
                 transGroupCreateOpening.Start("生成开洞模型");
                 try {
                     // One timestamp string is shared by every opening created in this run.
@@ -371,14 +364,14 @@ namespace Structure_OpeningCreate.Cmd {
 
                         // The state and UniqueId set here go back to the XML. On the next run,
                         // Filter3DModelStructOpening skips entries marked AlreadyOperating.
-                        if (dbOpeningData.CreateOpeningFamilyInstance(viewScene, out Element newFamilyInst1, out Element _)) {
-                            if (newFamilyInst1.IsValidObject) {
+                        if (dbOpeningData.CreateOpeningFamilyInstance(viewScene, out Element newFamilyInst, out Element _)) {
+                            if (newFamilyInst.IsValidObject) {
                                 dbOpeningData.m_eOpeningState = EOpeningState.AlreadyOperating;
-                                dbOpeningData.m_strGuid = newFamilyInst1.UniqueId;
-                                dbOpeningData.AddSharedParameters(newFamilyInst1);
+                                dbOpeningData.m_strGuid = newFamilyInst.UniqueId;
+                                dbOpeningData.AddSharedParameters(newFamilyInst);
                                 // Native openings are left out of the enlarge pass below.
                                 if (dbOpeningData is not DbNativeOpening) {
-                                    lstMultiFitModel.AddLast(newFamilyInst1);
+                                    lstMultiFitModel.AddLast(newFamilyInst);
                                 }
                             }
                         }
@@ -394,8 +387,8 @@ namespace Structure_OpeningCreate.Cmd {
                             progressBarForm.Dispose();
                             //添加错误日志
                             //查找链接文件
-                            var docs = CommonInterface.GetLinkDocs(m_uiDoc).Distinct().ToList();
-                            docs.Add(m_uiDoc);
+                            var docs = CommonInterface.GetLinkDocs(m_doc).Distinct().ToList();
+                            docs.Add(m_doc);
                             Element e1 = null;
                             Element e2 = null;
                             foreach (var doc in docs) {
@@ -437,7 +430,7 @@ namespace Structure_OpeningCreate.Cmd {
                 }
                 // This name must match the one OnFailuresProcessing and the hide kit look for.
                 // Renaming it changes how failures in this pass are handled.
-                Transaction transMultiFit = new Transaction(m_uiDoc, "删除重复洞口");
+                Transaction transMultiFit = new Transaction(m_doc, "删除重复洞口");
                 //对洞口进行重绘比构件大0.001mm处理
                 try {
                     transMultiFit.Start();
@@ -488,9 +481,8 @@ namespace Structure_OpeningCreate.Cmd {
         /// <param name="frmOpeningSelect">选中窗口</param>
         /// <returns>是否开洞结果</returns>
         private bool Call3DModelingFunc(UIDocument uiDoc, OpeningSelectForm frmOpeningSelect) {
-            ViewScene viewScene = new ViewScene { m_viewOpening2D = m_uiDoc.ActiveView };
             //预先过滤出过滤后的结果
-            using (TransactionGroup transGroupCreateOpening = new TransactionGroup(m_uiDoc)) {
+            using (TransactionGroup transGroupCreateOpening = new TransactionGroup(m_doc)) {
                 transGroupCreateOpening.Start("创建开洞相关信息");
                 try {
                     // Previews are created inside this group so that the rollback below can remove
@@ -591,22 +583,22 @@ namespace Structure_OpeningCreate.Cmd {
         /// <returns>是否成功</returns>
         private bool CreatePreviewOpening() {
             #region 1.自定义洞口线形并设置参数
-            GraphicsStyle gsNewStruct = CommonInterface.GetLineStyle(m_uiDoc, "开洞轮廓", new Color(0, 255, 0), 5);
+            GraphicsStyle gsNewStruct = CommonInterface.GetLineStyle(m_doc, "开洞轮廓", new Color(0, 255, 0), 5);
 
             if (gsNewStruct == null) {
                 return false;
             }
-            GraphicsStyle gsNewArch = CommonInterface.GetLineStyle(m_uiDoc, "开洞轮廓1", new Color(255, 0, 0), 5);
+            GraphicsStyle gsNewArch = CommonInterface.GetLineStyle(m_doc, "开洞轮廓1", new Color(255, 0, 0), 5);
             if (gsNewArch == null) {
                 return false;
             }
             #endregion
 
             //构件创建在缺省的矩形豫族中使用
-            PreViewScene previewSceneRectangle = new PreViewScene(m_uiDoc, gsNewStruct.Id
+            PreViewScene previewSceneRectangle = new PreViewScene(m_doc, gsNewStruct.Id
                 , 100 / 304.8);
 
-            PreViewScene previewSceneRectangleArch = new PreViewScene(m_uiDoc, gsNewArch.Id
+            PreViewScene previewSceneRectangleArch = new PreViewScene(m_doc, gsNewArch.Id
                 , 100 / 304.8);
 
             if (gsNewStruct == null || previewSceneRectangleArch == null) {
@@ -654,11 +646,11 @@ namespace Structure_OpeningCreate.Cmd {
             ProgressBarForm progressBarForm, PreViewScene previewSceneRectangle) {
             try {
                 foreach (DbOpeningBase dbOpeningData in lstOpening) {
-                    dbOpeningData.CreateOpeningPreviewInstance(out Element newFamilyInst1, previewSceneRectangle);
+                    dbOpeningData.CreateOpeningPreviewInstance(out Element newFamilyInst, previewSceneRectangle);
                     // A null preview leaves m_idModelGroup unchanged but still advances the
                     // progress bar.
-                    if (newFamilyInst1 != null) {
-                        dbOpeningData.m_idModelGroup = newFamilyInst1.Id;
+                    if (newFamilyInst != null) {
+                        dbOpeningData.m_idModelGroup = newFamilyInst.Id;
                     }
                     progressBarForm.RefreshProgressBar();
                     // Stopping returns false, and the caller rolls back the preview group.
@@ -679,14 +671,14 @@ namespace Structure_OpeningCreate.Cmd {
         /// </summary>
         /// <param name="lstSelectOpening">框选或按楼层模式过滤出来的洞口</param>
         private void Filter3DModelStructOpening(LinkedList<DbOpeningBase> lstSelectOpening) {
-            WorksetTable wsTable = m_uiDoc.GetWorksetTable();
+            WorksetTable wsTable = m_doc.GetWorksetTable();
             WorksetId idWorkset = wsTable.GetActiveWorksetId();
             Workset workset = wsTable.GetWorkset(idWorkset);
             // Without a workset, the host lookup alone decides the class.
             if (workset == null) {
                 foreach (DbOpeningBase dbOpeningData in lstSelectOpening) {
                     //切割物体，是否存在本项目
-                    Element e1 = m_uiDoc.GetElement(dbOpeningData.m_strHostUniqueId);
+                    Element e1 = m_doc.GetElement(dbOpeningData.m_strHostUniqueId);
                     // Entries already created are skipped, so rerunning on a written-back list
                     // does not create them twice.
                     if (dbOpeningData.m_eOpeningState == EOpeningState.AlreadyOperating) continue;
@@ -721,7 +713,7 @@ namespace Structure_OpeningCreate.Cmd {
                 }
                 foreach (DbOpeningBase dbOpeningData in lstSelectOpening) {
                     //切割物件，是否存在本项目
-                    Element e1 = m_uiDoc.GetElement(dbOpeningData.m_strHostUniqueId);
+                    Element e1 = m_doc.GetElement(dbOpeningData.m_strHostUniqueId);
                     if (dbOpeningData.m_eOpeningState == EOpeningState.AlreadyOperating) continue;
                     // With an active workset, the host must also sit on that workset. A host on
                     // another workset is classed as structural.

@@ -29,8 +29,8 @@ namespace Structure_OpeningCreate.Cmd
         ///获取活动工作集编号
         private void GetActiveWorkSetId()
         {
-            WorksetTable m_WorkSetTable = m_Document.GetWorksetTable();
-            m_ActiveWorksetId = m_WorkSetTable.GetActiveWorksetId();
+            WorksetTable workSetTable = m_Document.GetWorksetTable();
+            m_ActiveWorksetId = workSetTable.GetActiveWorksetId();
         }
 
         private List<OpeningData> GetDocOpenings()
@@ -40,24 +40,16 @@ namespace Structure_OpeningCreate.Cmd
             List<OpeningData> datas = new List<OpeningData>();
             // Any exception is passed on to Execute, which reports it, rather than returning the
             // entries gathered before it.
-            try
-            {
-                FilteredElementCollector collector = new FilteredElementCollector(m_Document);
-                ElementFilter structCategoryFilter = new ElementCategoryFilter(BuiltInCategory.OST_GenericModel);
-                collector.WherePasses(structCategoryFilter).WhereElementIsNotElementType();
-                FilterOpenings(collector, ref datas);
+            FilteredElementCollector collector = new FilteredElementCollector(m_Document);
+            ElementFilter structCategoryFilter = new ElementCategoryFilter(BuiltInCategory.OST_GenericModel);
+            collector.WherePasses(structCategoryFilter).WhereElementIsNotElementType();
+            FilterOpenings(collector, ref datas);
 
-                FilteredElementCollector collector1 = new FilteredElementCollector(m_Document);
-                ElementClassFilter classFilter = new ElementClassFilter(typeof(Opening), false);
-                collector1.WherePasses(classFilter).WhereElementIsNotElementType();
+            FilteredElementCollector collector1 = new FilteredElementCollector(m_Document);
+            ElementClassFilter classFilter = new ElementClassFilter(typeof(Opening), false);
+            collector1.WherePasses(classFilter).WhereElementIsNotElementType();
 
-                FilterOpenings(collector1, ref datas);
-
-            }
-            catch (Exception e)
-            {
-                throw;
-            }
+            FilterOpenings(collector1, ref datas);
 
             return datas;
         }

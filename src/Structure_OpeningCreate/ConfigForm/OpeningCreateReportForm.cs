@@ -81,14 +81,6 @@ namespace Structure_OpeningCreate.ConfigForm
         private string strPath; // Xml文件的存放路径
         public OpeningCreateReportForm(UIDocument uiDoc, WindowHandle _hWndRevit, string openingSpecialty)
         {
-            m_nDfInteWidth = 300;
-            m_lstNoWoringStruOpening = new LinkedList<DbOpeningBase>();
-            m_lstNoWoringBldOpening = new LinkedList<DbOpeningBase>();
-            m_lstWoringStruOpening = new LinkedList<DbOpeningBase>();
-            m_lstWoringBldOpening = new LinkedList<DbOpeningBase>();
-            m_lstNeedCreate3DOpening = new LinkedList<DbOpeningBase>();
-            m_nDpiScaleX = 1.0;
-            m_nDpiScaleY = 1.0;
             // This position file is handed to SetFormLocation at start and written again on close.
             strPath = WelviVio.LIB.Product.UserDataLocation + @"\Structure_OpeningCreate\RptOpeningFormLocation.xml";
             m_uiDoc = uiDoc;
@@ -338,7 +330,7 @@ namespace Structure_OpeningCreate.ConfigForm
                     string strOpeningLocationZ = dbOpening.m_strFloorPlan;
                     // The enum value is used as an index into a string table, so every value must
                     // lie inside that table.
-                    string nHostObject = StrHostObj.m_strHostObj[(int)dbOpening.m_eHostObject];
+                    string strHostObject = StrHostObj.m_strHostObj[(int)dbOpening.m_eHostObject];
                     string strCutObject = StrCutObj.m_strCutObj[(int)dbOpening.m_eCutObject];
                     string strCutOpeningWidth = string.Empty;
                     if ((dbOpening.m_eCutObject == ECutObject.BREAK_THROUGH ||
@@ -361,7 +353,7 @@ namespace Structure_OpeningCreate.ConfigForm
                     // Because the placeholder is counted, RowCount before the add equals the rows
                     // so far plus one. From an empty grid the order column therefore runs 1, 2, 3.
                     dgResult.Rows.Add(true, dgResult.RowCount, m_strOpeningSpecialty + tempNum, strOpeningLocationX, strOpeningLocationY,
-                        nHostObject, strCutObject, strOpeningLocationZ,
+                        strHostObject, strCutObject, strOpeningLocationZ,
                         strCutOpeningWidth, strOpeningWidth, strDesignDate, strRemark);
                     dbOpening.m_strOpeningNumber = m_strOpeningSpecialty + tempNum;
                     // The new-row placeholder is still present here, so the row just added sits at
@@ -494,7 +486,7 @@ namespace Structure_OpeningCreate.ConfigForm
         /// <param name="e"></param>
         private void btnCreate_Click(object sender, EventArgs e)
         {
-            string strOpeningSizeIndex = "dgOpeningColumnRemark";
+            string strRemarkColumnName = "dgOpeningColumnRemark";
             DataGridView getResult;
             if (tabControlConfigOpening.SelectedIndex == 0)
             {
@@ -503,7 +495,7 @@ namespace Structure_OpeningCreate.ConfigForm
             else
             {
                 getResult = dgNoOpeningData;
-                strOpeningSizeIndex = "dgNoOpeningColumnRemark";
+                strRemarkColumnName = "dgNoOpeningColumnRemark";
             }
             // The list is cleared first, so a second click after the empty-selection warning
             // starts from nothing.
@@ -515,9 +507,9 @@ namespace Structure_OpeningCreate.ConfigForm
                 // A row whose remark cell is null is skipped even when ticked, so it is neither
                 // named nor created. Otherwise the remark edited in the grid is written back to
                 // the opening before the tick is checked.
-                if (openingBase != null && row.Cells.Count != 0 && row.Cells[strOpeningSizeIndex].Value != null)
+                if (openingBase != null && row.Cells.Count != 0 && row.Cells[strRemarkColumnName].Value != null)
                 {
-                    string strTempRemark = row.Cells[strOpeningSizeIndex].Value.ToString();
+                    string strTempRemark = row.Cells[strRemarkColumnName].Value.ToString();
                     openingBase.m_strRemark = strTempRemark;
                     if (row.Cells[0].Value != null && (bool)row.Cells[0].Value == true)
                     {
@@ -640,7 +632,7 @@ namespace Structure_OpeningCreate.ConfigForm
             }
             // An unchanged threshold returns early, so ticks the user set by hand survive leaving
             // the box.
-            if ((((int)m_nDfInteWidth).ToString() == tbMergContext.Text) == true)
+            if (m_nDfInteWidth.ToString() == tbMergContext.Text)
             {
                 return;
             }
@@ -716,15 +708,14 @@ namespace Structure_OpeningCreate.ConfigForm
             // WM_SETFOCUS is sent to Revit before the Esc is synthesized, so the key reaches Revit
             // rather than this dialog. 0 is the key-down flag and 2 the key-up flag; they are sent
             // as a pair so the key is not left held.
-            byte vKeyEscape = VK_ESCAPE;
             int keyDownFlag = 0;
             int keyUpFlag = 2;
 
             // 使Revit窗口获得焦点
             SendMessage(m_hWndRevit.Handle, WM_SETFOCUS, IntPtr.Zero, IntPtr.Zero);
             // 模拟按下并放开Esc键
-            keybd_event(vKeyEscape, 0, keyDownFlag, 0);
-            keybd_event(vKeyEscape, 0, keyUpFlag, 0);
+            keybd_event(VK_ESCAPE, 0, keyDownFlag, 0);
+            keybd_event(VK_ESCAPE, 0, keyUpFlag, 0);
         }
 
         /// <summary>

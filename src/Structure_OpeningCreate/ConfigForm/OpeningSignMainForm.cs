@@ -30,14 +30,14 @@ namespace Structure_OpeningCreate.ConfigForm
         private int formHeight = 0;
 
         /// <summary>
-        /// 展开后的窗口高度
+        /// 收起时的窗口高度
         /// </summary>
-        private int formHeightOpen = 460;
+        private int formHeightCollapsed = 460;
 
         /// <summary>
-        /// 展开前的窗口高度
+        /// 展开后选项面板(panel7)的高度
         /// </summary>
-        private int formHeightClose = 0;
+        private int panelHeightExpanded = 0;
 
         Dictionary<Autodesk.Revit.DB.Element, bool> m_dictOpeningElements = new Dictionary<Autodesk.Revit.DB.Element, bool>();
 
@@ -62,8 +62,8 @@ namespace Structure_OpeningCreate.ConfigForm
             // the end of the constructor collapse the form.
             formHeight = this.Height;
             // 460 is scaled by the vertical DPI factor; at 1.25 it becomes 575.
-            formHeightOpen = Convert.ToInt32((float)460 * DpiObjectHeight);
-            formHeightClose = this.panel7.Height;
+            formHeightCollapsed = Convert.ToInt32(460 * DpiObjectHeight);
+            panelHeightExpanded = this.panel7.Height;
             SetFormLocation(UserLocationData);
 
             // The caller's variable now points at this form's dictionary. FindAllOpenings refills
@@ -100,10 +100,10 @@ namespace Structure_OpeningCreate.ConfigForm
             LoadConfigFile();
             AdjustColumnsWidthWithDpi();
 
-            // The form starts with panel7 at zero height and the form at formHeightOpen, so the
+            // The form starts with panel7 at zero height and the form at formHeightCollapsed, so the
             // option groups are hidden until the toggle button is pressed.
             this.panel7.Size = new System.Drawing.Size(this.panel7.Width, 0);
-            this.Height = formHeightOpen;
+            this.Height = formHeightCollapsed;
         }
 
         #region 开洞标注配置文件信息存取
@@ -311,11 +311,11 @@ namespace Structure_OpeningCreate.ConfigForm
         /// </summary>
         private void hyLableOpen_Click(object sender, EventArgs e)
         {
-            // At or below formHeightOpen the form counts as collapsed. It then grows back to the
+            // At or below formHeightCollapsed the form counts as collapsed. It then grows back to the
             // height captured in the constructor and panel7 returns to its designer height.
-            if (this.Height <= formHeightOpen)
+            if (this.Height <= formHeightCollapsed)
             {
-                this.panel7.Size = new System.Drawing.Size(this.panel7.Width, formHeightClose);
+                this.panel7.Size = new System.Drawing.Size(this.panel7.Width, panelHeightExpanded);
                 this.Height = formHeight;
 
                 buttonOpen.Text = StringTable.StringTable.GetToString(3212);
@@ -323,7 +323,7 @@ namespace Structure_OpeningCreate.ConfigForm
             else
             {
                 this.panel7.Size = new System.Drawing.Size(this.panel7.Width, 0);
-                this.Height = formHeightOpen;
+                this.Height = formHeightCollapsed;
                 buttonOpen.Text = StringTable.StringTable.GetToString(3226);
             }
         }
@@ -458,7 +458,7 @@ namespace Structure_OpeningCreate.ConfigForm
         /// 判断几何实体最小值高度与偏移值的几何图元是否有交集
         ///  </summary>
         ///  <returns></returns>
-        private bool IsUpperThanViewMinOffset(double MaxZ, double MinZ)
+        private bool IsUpperThanViewMinOffset(double MinZ, double MaxZ)
         {
             //获取当前视图的信息
             Autodesk.Revit.DB.View curView = m_curDoc.ActiveView;
@@ -472,7 +472,7 @@ namespace Structure_OpeningCreate.ConfigForm
             double dOffsetTop = dLevelElevation + dOffsetTopth;
 
 
-            if (MathUtility.LessThan(MaxZ, dOffsetTop) && MathUtility.LessThan(dOffsetTop, MinZ))
+            if (MathUtility.LessThan(MinZ, dOffsetTop) && MathUtility.LessThan(dOffsetTop, MaxZ))
             {
                 return true;
             }
@@ -608,9 +608,8 @@ namespace Structure_OpeningCreate.ConfigForm
                             openingXData.m_strAxisY, openingXData.m_strHostObject, openingXData.m_strOpeningSize });
                         dataGridViewSelect.Rows[dataGridViewSelect.Rows.Count - 2].Tag = opening;
 
-                        // The arguments go in as (min, max), so the test inside reads min < top
-                        // clip elevation < max. Only an opening that crosses the view's top clip
-                        // plane is stored as false.
+                        // Only an opening that crosses the view's top clip plane (min < top clip
+                        // elevation < max) is stored as false.
                         if (!IsUpperThanViewMinOffset(openingXData.m_dMinZ, openingXData.m_dMaxZ))
                         {
                             dictOpeningElements.Add(opening, true);

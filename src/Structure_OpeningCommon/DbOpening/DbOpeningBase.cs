@@ -265,15 +265,18 @@ namespace Structure_OpeningCommon.DbOpening
             {
                 return false;
             }
-            // 圆洞以十六边形近似
-            int count = m_profile.Profile == EOpeningProfile.Rect ? 4 : 16;
+            // 圆洞以十六边形近似；矩形取外接椭圆上45°起的四点，即四个角点
+            bool bRect = m_profile.Profile == EOpeningProfile.Rect;
+            int count = bRect ? 4 : 16;
+            double startAngle = bRect ? Math.PI / 4 : 0;
+            double radiusScale = bRect ? Math.Sqrt(2) : 2;
+            double rx = m_profile.Width / radiusScale;
+            double ry = m_profile.Height / radiusScale;
             Transform rotate = Transform.CreateRotationAtPoint(XYZ.BasisZ, m_profile.m_dAngle, m_profile.m_position);
             List<XYZ> points = new List<XYZ>();
             for (int i = 0; i < count; i++)
             {
-                double a = Math.PI * 2 * i / count + (count == 4 ? Math.PI / 4 : 0);
-                double rx = count == 4 ? m_profile.Width / Math.Sqrt(2) : m_profile.Width / 2;
-                double ry = count == 4 ? m_profile.Height / Math.Sqrt(2) : m_profile.Height / 2;
+                double a = Math.PI * 2 * i / count + startAngle;
                 points.Add(rotate.OfPoint(m_profile.m_position + new XYZ(rx * Math.Cos(a), ry * Math.Sin(a), 0)));
             }
             CurveArray profile = new CurveArray();
